@@ -1,0 +1,16 @@
+/// <summary>
+/// Members take implicit values from zero, so reordering them changes every stored number.
+/// </summary>
+public enum ActionIntent
+{
+    DAMAGE,
+    HEAL,
+    ENERGYBOOST,
+    ENERGYDRAIN,
+    SPLASHDAMAGE,
+    NONE,
+    SHIELD,
+    BOOM,
+    SUPERDAMAGE,
+    DECAY,
+}

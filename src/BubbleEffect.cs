@@ -1,0 +1,9 @@
+/// <summary>
+/// Normal is value zero, so an unset BubbleEffect field reads as Normal.
+/// </summary>
+public enum BubbleEffect
+{
+    Normal,
+    Wobbly,
+    Chromatic
+}

@@ -1,0 +1,65 @@
+using Google2u;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class FortuneWheelItemRenderer : MonoBehaviour
+{
+    [SerializeField]
+    private Text itemQuantity;
+    [SerializeField]
+    private Text cardQuantity;
+    [SerializeField]
+    private Image itemImage;
+    [SerializeField]
+    private Image cardImage;
+    [SerializeField]
+    private Image glow;
+
+    /// <summary>
+    /// Hero rewards show the card image, every other type shows the item icon; types with no case
+    /// keep their previous sprite.
+    /// </summary>
+    public void InitializeItem(Reward r)
+    {
+        glow.enabled = false;
+
+        switch (r.rewardType)
+        {
+            case RewardType.COIN:
+                itemImage.sprite = LootDataUtility.Instance.GetCoinIcon();
+                break;
+            case RewardType.CRYSTAL:
+                itemImage.sprite = LootDataUtility.Instance.GetCrystalIcon();
+                break;
+            case RewardType.LOOT:
+                itemImage.sprite = LootDataUtility.Instance.GetIcon(r.loot);
+                break;
+            case RewardType.HERO:
+                cardImage.sprite = CharacterDataUtility.Instance.GetCard(r.heroName);
+                break;
+            default:
+                break;
+        }
+
+        bool isHero = r.rewardType == RewardType.HERO;
+
+        if (isHero)
+        {
+            cardQuantity.text = string.Format("x{0}", r.quantity);
+        }
+        else
+        {
+            itemQuantity.text = string.Format("x{0}", r.quantity);
+        }
+
+        cardImage.gameObject.SetActive(isHero);
+        itemImage.gameObject.SetActive(!isHero);
+        gameObject.SetActive(true);
+    }
+
+    public void GlowItem()
+    {
+        glow.enabled = true;
+        AudioManager.Instance.Play("event:/UI/Notice");
+    }
+}

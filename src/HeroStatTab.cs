@@ -1,0 +1,8 @@
+/// <summary>
+/// Profile is value zero, so an unset tab field selects Profile.
+/// </summary>
+public enum HeroStatTab
+{
+    Profile,
+    Stats
+}

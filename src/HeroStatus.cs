@@ -1,0 +1,9 @@
+/// <summary>
+/// FREE is value zero, so an unset hero status reads as FREE.
+/// </summary>
+public enum HeroStatus
+{
+    FREE,
+    TEAM,
+    MISSION
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// NotLoggedIn is value zero, so a default login state is logged out.
+/// </summary>
+public enum LoginState
+{
+    NotLoggedIn,
+    LoggedIn,
+    LoggedInFacebook
+}
