@@ -3,7 +3,7 @@
 /// </summary>
 public enum ActionIntent
 {
-    DAMAGE,
+    ATTACK,
     HEAL,
     ENERGYBOOST,
     ENERGYDRAIN,

@@ -433,9 +433,9 @@ public class BulletinManager : MonoBehaviour
 
         var subName = string.Empty;
         
-        // Only path-based backgrounds get the NewsBackgrounds folder prefix; other load types load
-        // bgName as it stands.
-        if(packet.bgLoadType == ImageLoadType.Path)
+        // Only NewsBackgrounds backgrounds get the folder prefix; ResourcePath loads bgName as it
+        // stands.
+        if(packet.bgLoadType == BGLoadType.NewsBackgrounds)
         {
             subName = $"NewsBackgrounds/";
         }

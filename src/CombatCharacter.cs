@@ -205,10 +205,9 @@ public class CombatCharacter : CombatObject
 
                 if (hitsReceived > 10 && hitData.scalableDamage)
                 {
-                    // Here hitsReceived is greater than 10, so the factor 1/(10 - n) is negative
-                    // and shrinks as n grows. For example, at n = 11 and -40, the result is
-                    // floor(40) = 40, and it is then forced back to -1 by the check below.
-                    hitValue = Mathf.FloorToInt(hitValue * (1f / (10 - hitsReceived)));
+                    // The n-th scalable hit past ten does 1/(n - 10) of its damage, at least 1.
+                    // For example, at n = 12 and -40, the result is -20.
+                    hitValue = Mathf.FloorToInt(hitValue * (1f / (hitsReceived - 10)));
 
                     if (hitValue > -1)
                     {
@@ -706,11 +705,8 @@ public class CombatCharacter : CombatObject
             bool isImmune = false;
 
             bool hitSuccess = CheckStatusHitSuccess(effect, out isImmune);
-            // isSureHit must not be null here, or .Value throws.
-            Debug.Log("is sure hit " + isSureHit.Value);
-
             // a sure hit lands unless the character is immune
-            if (hitSuccess || (isSureHit.Value && !isImmune))
+            if (hitSuccess || (isSureHit == true && !isImmune))
             {
                 activeStatusEffects.Add(effect);
 
@@ -817,13 +813,12 @@ public class CombatCharacter : CombatObject
 
     public void RemoveAllStatusEffects()
     {
-        // The old renderer reference is not cleared here, so a later SetStatusEffect will not
-        // spawn a new one.
         activeStatusEffects = new List<StatusEffect>();
 
         if(statusEffectRenderer != null)
         {
             statusEffectRenderer.Despawn();
+            statusEffectRenderer = null;
         }
     }
 

@@ -43,12 +43,12 @@ public class CombatObject : MonoBehaviour
 
     /// <summary>
     /// speed is in lerp fraction per second. The default of 1.6 reaches the target in about 0.625
-    /// seconds. Calling this again restarts from the current position but does not stop the earlier
-    /// coroutine.
+    /// seconds. Calling this again stops the earlier move and restarts from the current position.
     /// </summary>
     public void LerpToPosition(Vector3 _targetPos, float? _speed = 1.6f)
     {
         float speed = (float)_speed;
+        if (lerpRoutine != null) StopCoroutine(lerpRoutine);
         time = 0f;
         originPos = transform.position;
         targetPos = _targetPos;

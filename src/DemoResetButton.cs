@@ -23,10 +23,10 @@ public class DemoResetButton : ButtonBehaviour
 
         // Reset Players Party
         PartyData activeParty = PartyDataManager.Instance.GetActivePartyData();  // Get current party
-        activeParty.party0[0] = string.Empty;                               // Reset Front Slot
+        activeParty.party0[0] = "EMPTYSLOT0";                               // Reset Front Slot
         // The party is rebuilt with only "Buddy" in the middle slot; front and back stay empty.
         activeParty.party0[1] = "Buddy";                                    // Reset Mid Slot
-        activeParty.party0[2] = string.Empty;                               // Reset Back Slot
+        activeParty.party0[2] = "EMPTYSLOT2";                               // Reset Back Slot
         PartyDataManager.Instance.SaveNewParty(activeParty);                // Save new party
 
         // Reset Character, Tech and Loot Data

@@ -365,9 +365,9 @@ public class EndGameManager : MonoBehaviour
 
 	void ShowDefeatPrompt()
 	{
-		// Cascade and None levels offer a crystal revive. Mob boss levels go to their own results
+		// Cascade and Random levels offer a crystal revive. Mob boss levels go to their own results
 		// screen. Every other gameplay type goes to the endless results screen.
-		if(SpawnManager.Instance.levelData.gamePlayType == GamePlayType.Cascade || SpawnManager.Instance.levelData.gamePlayType == GamePlayType.None)
+		if(SpawnManager.Instance.levelData.gamePlayType == GamePlayType.Cascade || SpawnManager.Instance.levelData.gamePlayType == GamePlayType.Random)
 		{
 			TurnAnnouncerManager.Instance.CancelTurnAnnouncement();
 			var revivePrompt = Google2u.PromptsDB.Instance.GetRow(Google2u.PromptsDB.rowIds.Revive)
@@ -476,7 +476,7 @@ public class EndGameManager : MonoBehaviour
         Debug.Log("Defeated");
 
 		//close dialog
-		if(DialogMenu.Instance.dialogState != DialogState.OFF)
+		if(DialogMenu.Instance.dialogState != DialogState.Inactive)
 			DialogMenu.Instance.CancelDialog();
 
 		//stamina display
@@ -564,7 +564,7 @@ public class EndGameManager : MonoBehaviour
 		Debug.Log("Endless Results");
 
 		//close dialog
-		if(DialogMenu.Instance.dialogState != DialogState.OFF)
+		if(DialogMenu.Instance.dialogState != DialogState.Inactive)
 			DialogMenu.Instance.CancelDialog();
 
 		//stamina display
@@ -658,7 +658,7 @@ public class EndGameManager : MonoBehaviour
         Debug.Log("MobBoss Results");
 
 		//close dialog
-		if(DialogMenu.Instance.dialogState != DialogState.OFF)
+		if(DialogMenu.Instance.dialogState != DialogState.Inactive)
 			DialogMenu.Instance.CancelDialog();
 
         mobBossStaminaRequirementLabel.text = string.Format("x{0}", SpawnManager.Instance.levelData.staminaCost);
@@ -756,9 +756,7 @@ public class EndGameManager : MonoBehaviour
             case LevelType.Event:
                 return string.Format(
 						"{0}-Wave{1}",
-						(SpecialEventManager.Instance.eventData.eventName[0] +
-						SpecialEventManager.Instance.eventData.eventName[1] +
-						SpecialEventManager.Instance.eventData.eventName[2]).ToString() +
+						SpecialEventManager.Instance.eventData.eventName.Substring(0, 3) +
 					   SpawnManager.Instance.levelData.levelIndex,
 						SpawnManager.Instance.GetCurrentWave());
             // Level types other than campaign and event report an empty name.

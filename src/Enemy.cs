@@ -14,7 +14,7 @@ public class Enemy : TileCharacter
 	{
         anim.Play("Bounce");
         // A specialAttackTurn of zero would divide by zero here.
-        if (turn % characterData.specialAttackTurn == 0 && characterData.super != Attack.NONE && !HasStatusEffect(StatusEffect.HACK))
+        if (turn % characterData.specialAttackTurn == 0 && characterData.super != global::SuperAttack.NONE && !HasStatusEffect(StatusEffect.HACK))
         {
             SuperAttack();
         }
@@ -33,7 +33,7 @@ public class Enemy : TileCharacter
             yield return new WaitForSeconds(0.1f);
             DeductActionCount();
         }
-        else if (HasStatusEffect(StatusEffect.HACK) && combatData.super != Attack.NONE && combatData.specialAttackTurn == 1)
+        else if (HasStatusEffect(StatusEffect.HACK) && combatData.super != global::SuperAttack.NONE && combatData.specialAttackTurn == 1)
         {
             // A hacked enemy whose super fires every turn does nothing this turn but still
             // consumes its action.

@@ -44,12 +44,10 @@ public class EnemyHealthBar : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Only the number changes; maxHp is not used and the fill stays where it was set.
-    /// </summary>
     public void UpdateHealthBar(int hp, int maxHp)
     {
         healthText.text = hp.ToString();
+        healthMeter.fillAmount = Mathf.Clamp01((float)hp / maxHp);
     }
 
     private Vector3 GetTargetPosition()

@@ -22,5 +22,6 @@ public class FullEnergyBonus : CharacterAction
                 ApplyHit(BattleTeamManager.Instance.warPods[i].transform, Vector3.zero, hitSound);
             }  
         }
+        Despawn();
     }
 }

@@ -713,9 +713,9 @@ public class HeroCard : MonoBehaviour , System.IComparable<HeroCard> {
 			return;
 		}
 
-		// Removal only goes ahead while a dialog is not CLOSED. The empty-slot guard above also
+		// Removal is refused while a dialog shows. The empty-slot guard above also
 		// keeps placeholder cards from being removed.
-		if(DialogMenu.Instance.dialogState == DialogState.CLOSED){
+		if(DialogMenu.Instance.dialogState == DialogState.Active){
 			return;
 		}
 
@@ -753,7 +753,7 @@ public class HeroCard : MonoBehaviour , System.IComparable<HeroCard> {
 					// Every slot holding this hero is cleared and the party is saved after each
 					// match. Both team and collection are then refreshed so the card appears in
 					// its new place.
-					activePartyData.party0[i] = string.Empty; 
+					activePartyData.party0[i] = string.Format("EMPTYSLOT{0}", i);
 					PartyDataManager.Instance.SaveNewParty(activePartyData);
 					Debug.Log("Removed Card");
 					
@@ -778,10 +778,10 @@ public class HeroCard : MonoBehaviour , System.IComparable<HeroCard> {
 			return;
 		}
 		
-		// When unowned, a tap tries to unlock only while the dialog is CLOSED. Otherwise, in the
+		// When unowned, a tap tries to unlock only while a dialog shows. Otherwise, in the
 		// Menu scene it toggles the options panel through the shared player action so other cards
 		// close theirs. In other scenes it opens stats directly.
-		if(!owned && DialogMenu.Instance.dialogState == DialogState.CLOSED){
+		if(!owned && DialogMenu.Instance.dialogState == DialogState.Active){
 
 			TryUnlock();
 		}else{
@@ -816,8 +816,8 @@ public class HeroCard : MonoBehaviour , System.IComparable<HeroCard> {
 		}else{
 			assignButton.GetComponent<Button>().interactable = false;
 		}
-		// Stats can only be opened while a dialog is not CLOSED.
-		if(DialogMenu.Instance.dialogState == DialogState.CLOSED){
+		// Stats can't be opened while a dialog shows.
+		if(DialogMenu.Instance.dialogState == DialogState.Active){
 			statButton.interactable = false;
 		}else{
 			statButton.interactable = true;

@@ -170,15 +170,15 @@ public class MissionDetailsManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Tapping toggles a card. Only heroes in the active party that are unlocked can be chosen, and
-    /// at most three at once.
+    /// Tapping toggles a card. Only free heroes (not on the team or a mission) that are unlocked
+    /// can be chosen, and at most three at once.
     /// </summary>
     public void AssignHero(HeroCard _heroCard)
     {
 
         // Can heroCard be selected?
         //  Is character available?
-        if (_heroCard.heroStatus == HeroCard.HeroStatus.IN_ACTIVE_PARTY && CharacterDataManager.Instance.IsUnlocked(_heroCard.characterData.name))
+        if (_heroCard.heroStatus == HeroStatus.FREE && CharacterDataManager.Instance.IsUnlocked(_heroCard.characterData.name))
         {
             // Select or unselect the target card
             if (_heroCard.selectedIcon.activeSelf)

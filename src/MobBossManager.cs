@@ -93,18 +93,20 @@ public class MobBossManager : MonoBehaviour {
             };
 
             PlayFabClientAPI.GetTitleData(titleData, result => {
-                Debug.Log("Checking EventKey Validity: " + result.Data["MobBossEventData"]);
+                string json;
+                result.Data.TryGetValue("MobBossEventData", out json);
+                Debug.Log("Checking EventKey Validity: " + json);
 
-                // The indexer is read before the null test, and Debug.Log above reads it too. A
-                // title data response without this key throws there, so the null branch only
-                // covers a key that is present with a null value.
-                if (result.Data["MobBossEventData"] == null) {
+                // No event in the title data (no key, or a null value) turns the event off.
+                if (json == null) {
                     _state = MobBossEventStatus.Inactive;
                     DisableEvent();
                 }
                 else {
 
-                    eventData = JsonUtility.FromJson<MobBossData>(result.Data["MobBossEventData"]);
+                    eventData = JsonUtility.FromJson<MobBossData>(json);
+                    // The boss level that Play starts is the event's own (a MobBossEndless level).
+                    levelData = Resources.Load<LevelData>(eventData.levelPath);
                     bool forceMobBoss = false;
                     // The force flag only takes effect when mobBossEnabled is also set.
                     // dontAllowMobBoss then overrides both and turns the event off.
@@ -274,6 +276,7 @@ public class MobBossManager : MonoBehaviour {
 
         PlayFabClientAPI.GetLeaderboard(request, obj => {
             globalLeaderboard = obj;
+            mobTotalScore = globalLeaderboard.Leaderboard[0].StatValue;
             // Only the first leaderboard entry is read. An empty leaderboard throws here, and then
             // neither the action is reported nor the callback called.
             PlayerActionTracker.Instance.ReportAction(PlayerAction.OnRetrievedMobBossScore, new string[] { globalLeaderboard.Leaderboard[0].StatValue.ToString() });

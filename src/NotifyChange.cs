@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening;
 using Google2u;
 
 [System.Serializable]
@@ -39,7 +38,7 @@ public class LevelData : ScriptableObject
         {
             // Only story levels read saved progress from the player data manager; every other
             // level type always reports 3 stars, so their star count never depends on play.
-            if (levelType == LevelType.Story)
+            if (levelType == LevelType.MainCampaign)
                 return PlayerDataManager.Instance.GetPlayerStarsForLevel(chapterIndex, levelIndex);
             else
                 return 3;

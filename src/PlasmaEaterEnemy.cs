@@ -25,9 +25,9 @@ public class PlasmaEaterEnemy : Enemy {
 
 	public override void TakeHit (HitData hitData)
 	{
-		// Splash hits still reach base.TakeHit with zero value rather than being dropped.
+		// It eats plasma: splash hits are dropped, as the defence floor would turn a zero into 1.
 		if (hitData.actionIntent == ActionIntent.SPLASHDAMAGE) {
-			hitData.hitValue = 0;
+			return;
 		}
 
 		base.TakeHit (hitData);

@@ -136,5 +136,6 @@ public enum PlayerAction
     OnEnigmatronRenewed,
     OnHiddenStuffUpdate,
     OnRetrievedMobBossScore,
-    OnMobBossScoreDoubled
+    OnMobBossScoreDoubled,
+    OnPlasmaEaterAttract
 }

@@ -142,8 +142,7 @@ public class PlayerDataManager : MonoBehaviour {
                 if (cloudData.lastStaminaEvent != string.Empty && cloudData.lastStaminaEvent != null) {
                     #region stamina
                     double p_fraction = 0;
-                    int actualStaminaAmountToIncrease = 0;
-                    StaminaManager.Instance.CalculateStaminaGainsFromDateTime (TimeTools.ConvertStringToDateTime (cloudData.lastStaminaEvent), GameSettings.secondsPerStaminaGain, out p_fraction);
+                    int actualStaminaAmountToIncrease = StaminaManager.Instance.CalculateStaminaGainsFromDateTime (TimeTools.ConvertStringToDateTime (cloudData.lastStaminaEvent), GameSettings.secondsPerStaminaGain, out p_fraction);
 
                     // Stamina after catch-up is kept within 0 to GameSettings.maxStamina.
                     cloudData.stamina = Mathf.Clamp (cloudData.stamina + actualStaminaAmountToIncrease, 0, GameSettings.maxStamina);
@@ -151,23 +150,22 @@ public class PlayerDataManager : MonoBehaviour {
                     if (actualStaminaAmountToIncrease > 0) //we only increase if actual amount > 0
                     {
                         System.DateTime newRecordedDateTime = UnbiasedTime.Instance.Now ();
-                        newRecordedDateTime.Subtract (System.TimeSpan.FromSeconds (p_fraction));
+                        newRecordedDateTime = newRecordedDateTime.Subtract (System.TimeSpan.FromSeconds (p_fraction));
                         cloudData.lastStaminaEvent = TimeTools.ConvertDateTimeToString (newRecordedDateTime);
                     }
 
                     // Special stamina is caught up only while one of the two event managers
                     // reports ACTIVE.
-                    if (SpecialEventManager.Instance.state == SpecialEventManager.State.ACTIVE || DominationEventManager.Instance.state == DominationEventManager.State.ACTIVE) {
+                    if (SpecialEventManager.Instance.state == SpecialEventStatus.Active || DominationEventManager.Instance.state == DominationStatus.Active) {
                         double p_SpecialFraction = 0;
-                        int actualSpecialStaminaAmountToIncrease = 0;
-                        StaminaManager.Instance.CalculateStaminaGainsFromDateTime (TimeTools.ConvertStringToDateTime (cloudData.lastSpecialStaminaEvent), GameSettings.secondsPerSpecialStaminaGain, out p_SpecialFraction);
+                        int actualSpecialStaminaAmountToIncrease = StaminaManager.Instance.CalculateStaminaGainsFromDateTime (TimeTools.ConvertStringToDateTime (cloudData.lastSpecialStaminaEvent), GameSettings.secondsPerSpecialStaminaGain, out p_SpecialFraction);
 
                         cloudData.specialStamina = Mathf.Clamp (cloudData.specialStamina + actualSpecialStaminaAmountToIncrease, 0, GameSettings.maxSpecialStamina);
 
                         if (actualSpecialStaminaAmountToIncrease > 0) //we only increase if actual amount > 0
                         {
                             System.DateTime newRecordedDateTime = UnbiasedTime.Instance.Now ();
-                            newRecordedDateTime.Subtract (System.TimeSpan.FromSeconds (p_SpecialFraction));
+                            newRecordedDateTime = newRecordedDateTime.Subtract (System.TimeSpan.FromSeconds (p_SpecialFraction));
                             cloudData.lastSpecialStaminaEvent = TimeTools.ConvertDateTimeToString (newRecordedDateTime);
                         }
                     }
@@ -213,7 +211,7 @@ public class PlayerDataManager : MonoBehaviour {
         if (OnLevelUp != null) OnLevelUp ();
     }
 
-    public void SavePlayerExp (int newExp, bool overwrite) {
+    public void SavePlayerExp (int newExp, bool overwrite = false) {
         if (activePlayerData == null) {
             LoadPlayerData ();
         }
@@ -226,7 +224,7 @@ public class PlayerDataManager : MonoBehaviour {
         SavePlayerData (activePlayerData);
     }
 
-    public void SavePlayerGold (int newGold, bool overwrite) {
+    public void SavePlayerGold (int newGold, bool overwrite = false) {
         if (activePlayerData == null) {
             LoadPlayerData ();
         }
@@ -244,7 +242,7 @@ public class PlayerDataManager : MonoBehaviour {
         PlayerActionTracker.Instance.ReportAction (PlayerAction.OnUpdateGold);
     }
 
-    public void SavePlayerCrystal (int newCrystal, bool overwrite) {
+    public void SavePlayerCrystal (int newCrystal, bool overwrite = false) {
         if (activePlayerData == null) {
             LoadPlayerData ();
         }

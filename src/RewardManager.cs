@@ -255,7 +255,7 @@ public class RewardManager : CanvasRoot
     /// Boosts coins, lays out cards and the chest or parcel, then starts saving; the caller's list
     /// is changed in place.
     /// </summary>
-    public void InitializeAndSaveRewards(List<Reward> _rewards, Rarity _chestRarity, bool? isParcel = false)
+    public void InitializeAndSaveRewards(List<Reward> _rewards, Rarity _chestRarity = Rarity.COMMON, bool? isParcel = false)
     {
         rewardSpeed = RewardSpeed.Normal;//Reset skip
 

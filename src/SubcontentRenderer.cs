@@ -2,13 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 
-public enum ImageLoadType
-{
-    Path,
-    HeroAtlas,
-    LootAtlas
-}
-
 /// <summary>
 /// Serializable so it can be read from news JSON and edited in the inspector.
 /// </summary>
@@ -45,5 +38,59 @@ public struct SubContent
         this.bodyText = bodyText;
         this.topMargin = topMargin;
         this.contentSpacing = contentSpacing;
+    }
+}
+
+/// <summary>
+/// The component on the bulletin's subcontent template: an optional image over a body text.
+/// </summary>
+public class SubcontentRenderer : MonoBehaviour
+{
+    [Header("Image")]
+    public Image image;
+    public LayoutElement imageLayout;
+
+    [Header("Text")]
+    public Text bodyLabel;
+
+    [Header("Spacing")]
+    public LayoutElement topMargin;
+    public LayoutElement contentSpacing;
+
+    public void RenderSubcontent(SubContent content, int language)
+    {
+        image.gameObject.SetActive(content.hasImage);
+        if (content.hasImage)
+        {
+            switch (content.imageLoadType)
+            {
+                case ImageLoadType.HeroAtlas:
+                    image.sprite = CharacterDataUtility.Instance.GetCard(content.hero);
+                    break;
+                case ImageLoadType.LootAtlas:
+                    image.sprite = LootDataUtility.Instance.GetIcon(content.loot);
+                    break;
+                default:
+                    image.sprite = Resources.Load<Sprite>(content.imagePath);
+                    break;
+            }
+            imageLayout.preferredHeight = content.imageHeight;
+            // A sprite that fails to load hides the image rather than an empty white box.
+            if (image.sprite == null)
+                image.gameObject.SetActive(false);
+        }
+
+        bool hasText = content.bodyText != null && content.bodyText.Count > 0;
+        bodyLabel.gameObject.SetActive(hasText);
+        if (hasText)
+        {
+            // A language the packet has no text for falls back to the first (English) entry.
+            bodyLabel.text = content.bodyText[language < content.bodyText.Count ? language : 0];
+            bodyLabel.fontSize = content.fontSize;
+            bodyLabel.alignment = content.textAlignment;
+        }
+
+        topMargin.preferredHeight = content.topMargin;
+        contentSpacing.preferredHeight = content.contentSpacing;
     }
 }

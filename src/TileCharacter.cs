@@ -42,8 +42,6 @@ public class TileCharacter : CombatCharacter
     {
         CombatManager.OnEndTurn -= ClearDamageScaling;
         CombatManager.OnEndTurn -= CountTurns;
-        // Also runs on disable, so a hooked tile sets the beneficiary again when it leaves.
-        HookToHorcrux();
     }
 
     /// <summary>

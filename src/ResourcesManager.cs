@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Loads a large resource (a menu or effect kept out of the scene until needed) once, by name: a
+/// listed object is activated, otherwise the prefab of that name under Resources is instantiated.
+/// </summary>
+public class ResourcesManager : MonoBehaviour
+{
+    private static ResourcesManager _instance = null;
+    public static ResourcesManager Instance { get { return _instance; } }
+
+    [Header("Resources")]
+    [SerializeField] private List<GameObject> resources = new List<GameObject> ();
+
+    void Awake ()
+    {
+        if (_instance == null) _instance = this;
+        if (_instance != this) Destroy (gameObject);
+    }
+
+    public GameObject LoadResource (string resourceName)
+    {
+        GameObject resource = resources.Find (r => r != null && r.name == resourceName);
+        if (resource == null) {
+            GameObject prefab = Resources.Load<GameObject> (resourceName);
+            if (prefab == null) {
+                Debug.LogWarning ("No resource named " + resourceName);
+                return null;
+            }
+            resource = Instantiate (prefab, transform);
+            resource.name = resourceName;
+            resources.Add (resource);
+        }
+        resource.SetActive (true);
+        return resource;
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// AllVersions is value zero, so a news packet without the field reaches every version.
+/// </summary>
+public enum VersionFilterType
+{
+    AllVersions,
+    TargetSpecificVersions,
+    ExcludeSpecificVersions
+}
