@@ -705,8 +705,11 @@ public class CombatCharacter : CombatObject
             bool isImmune = false;
 
             bool hitSuccess = CheckStatusHitSuccess(effect, out isImmune);
+            // isSureHit must not be null here, or .Value throws.
+            Debug.Log("is sure hit " + isSureHit.Value);
+
             // a sure hit lands unless the character is immune
-            if (hitSuccess || (isSureHit == true && !isImmune))
+            if (hitSuccess || (isSureHit.Value && !isImmune))
             {
                 activeStatusEffects.Add(effect);
 

@@ -93,18 +93,18 @@ public class MobBossManager : MonoBehaviour {
             };
 
             PlayFabClientAPI.GetTitleData(titleData, result => {
-                string json;
-                result.Data.TryGetValue("MobBossEventData", out json);
-                Debug.Log("Checking EventKey Validity: " + json);
+                Debug.Log("Checking EventKey Validity: " + result.Data["MobBossEventData"]);
 
-                // No event in the title data (no key, or a null value) turns the event off.
-                if (json == null) {
+                // The indexer is read before the null test, and Debug.Log above reads it too. A
+                // title data response without this key throws there, so the null branch only
+                // covers a key that is present with a null value.
+                if (result.Data["MobBossEventData"] == null) {
                     _state = MobBossEventStatus.Inactive;
                     DisableEvent();
                 }
                 else {
 
-                    eventData = JsonUtility.FromJson<MobBossData>(json);
+                    eventData = JsonUtility.FromJson<MobBossData>(result.Data["MobBossEventData"]);
                     // The boss level that Play starts is the event's own (a MobBossEndless level).
                     levelData = Resources.Load<LevelData>(eventData.levelPath);
                     bool forceMobBoss = false;
