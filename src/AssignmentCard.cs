@@ -192,7 +192,7 @@ public class AssignmentCard : MonoBehaviour, IDragHandler, IEndDragHandler, IBeg
 		
 		if (indexOfDuplicate != -1) 
 		{
-			partyData.party0[indexOfDuplicate] = targetCharacter;
+			partyData.party0[indexOfDuplicate] = targetCharacter.StartsWith("EMPTYSLOT") ? "EMPTYSLOT" + indexOfDuplicate : targetCharacter;
 		}
 
 		PlayerActionTracker.Instance.ReportAction(PlayerAction.OnAssignedHero);

@@ -175,19 +175,19 @@ public class HeroesTests
         var team = panel.teamCardList;
         Assert.True (team[0].nullRoot.activeSelf);
         Assert.Equal ("EMPTYSLOT0", team[0].characterData.name);
-        Assert.Equal ("Chloe", team[1].characterData.name);
+        Assert.Equal ("Buddy", team[1].characterData.name);
         Assert.Equal ("LEVEL 1", team[1].levelLabel.text);
 
         var cards = Collection ();
         Assert.Equal (11, cards.Count);
-        Assert.Equal (new[] { "Boaris", "Chloe" }, cards.Take (2).Select (c => c.characterData.name));
+        Assert.Equal (new[] { "Boaris", "Buddy" }, cards.Take (2).Select (c => c.characterData.name));
         var boaris = cards[0];
         Assert.Equal ("LEVEL 1", boaris.levelLabel.text);
         Assert.Equal ("5", boaris.quantityLabel.text);
         Assert.True (boaris.rarityCards[1].activeSelf);
         Assert.True (boaris.activeStars[0].activeSelf && !boaris.activeStars[1].activeSelf);
         Assert.True (boaris.statusLabels[(int)HeroStatus.FREE].activeSelf);
-        Assert.True (CardOf ("Chloe").statusLabels[(int)HeroStatus.TEAM].activeSelf);
+        Assert.True (CardOf ("Buddy").statusLabels[(int)HeroStatus.TEAM].activeSelf);
         var sparky = CardOf ("Sparky");
         Assert.Equal ("4/10", sparky.levelProgressLabel.text);
         Assert.Equal ("0", sparky.quantityLabel.text);
@@ -216,7 +216,7 @@ public class HeroesTests
         Assert.True (names.IndexOf ("Boaris") > names.IndexOf ("Scorch") && names.IndexOf ("Ziggee") > names.IndexOf ("Bubbles"));
 
         panel.SetSortMode ((int)SortMode.LEVEL);
-        Assert.Equal (new[] { "Chloe", "Sbammuz" }, Collection ().Take (2).Select (c => c.characterData.name).OrderBy (n => n));
+        Assert.Equal (new[] { "Buddy", "Sbammuz" }, Collection ().Take (2).Select (c => c.characterData.name).OrderBy (n => n));
     }
 
     // H2
@@ -224,29 +224,29 @@ public class HeroesTests
     public void TapsExamineShowStatsAssignUnlockAndRemove ()
     {
         Start ();
-        Give (CharacterNameDB.rowIds.Buddy, 10, true);
+        Give (CharacterNameDB.rowIds.Chloe, 10, true);
         Give (CharacterNameDB.rowIds.Sparky, 4, false);
-        SaveParty ("Chloe", "Buddy", "EMPTYSLOT2");
+        SaveParty ("Buddy", "Chloe", "EMPTYSLOT2");
 
-        var chloe = CardOf ("Chloe");
-        chloe.Interact ();
-        Assert.True (chloe.optionsPanel.activeSelf);
-        Assert.True (chloe.assignButton.GetComponent<Button> ().interactable);
-        Assert.True (chloe.statButton.interactable);
-        CardOf ("Buddy").Interact ();
-        Assert.False (chloe.optionsPanel.activeSelf);
+        var buddy = CardOf ("Buddy");
+        buddy.Interact ();
+        Assert.True (buddy.optionsPanel.activeSelf);
+        Assert.True (buddy.assignButton.GetComponent<Button> ().interactable);
+        Assert.True (buddy.statButton.interactable);
+        CardOf ("Chloe").Interact ();
+        Assert.False (buddy.optionsPanel.activeSelf);
 
-        chloe.ShowStats ();
+        buddy.ShowStats ();
         var stats = HeroStatsManager.Instance;
         Assert.True (statsMenu.activeSelf);
-        Assert.Equal ("Chloe", stats.nameLabel.text);
+        Assert.Equal ("Buddy", stats.nameLabel.text);
         Assert.Equal ("LEVEL 1/20", stats.levelLabel.text);
         Assert.Equal ("22", stats.powerLabel.text);
         stats.Back ();
         Assert.False (statsMenu.activeSelf);
         Assert.Equal (PlayerAction.OnViewPartyMenu, actions.Last ());
 
-        chloe.Assign ();
+        buddy.Assign ();
         Assert.True (panel.assignmentView.activeSelf);
         Assert.Contains (PlayerAction.OnViewHeroAssignPage, actions);
         panel.ShowMainView ();
@@ -263,7 +263,7 @@ public class HeroesTests
 
         panel.ToggleRemoveMode ();
         panel.teamCardList[0].Interact ();
-        Assert.Equal (new[] { "EMPTYSLOT0", "Buddy", "EMPTYSLOT2" }, SavedParty ().party0);
+        Assert.Equal (new[] { "EMPTYSLOT0", "Chloe", "EMPTYSLOT2" }, SavedParty ().party0);
         Assert.True (panel.teamCardList[0].nullRoot.activeSelf);
     }
 
@@ -274,7 +274,7 @@ public class HeroesTests
         panel.ToggleRemoveMode ();
         panel.teamCardList[1].Interact ();
         Assert.Equal ("Uh oh!|Your team needs at least one hero.", Prompt ());
-        Assert.Equal (new[] { "EMPTYSLOT0", "Chloe", "EMPTYSLOT2" }, SavedParty ().party0);
+        Assert.Equal (new[] { "EMPTYSLOT0", "Buddy", "EMPTYSLOT2" }, SavedParty ().party0);
     }
 
     // H3
@@ -282,7 +282,7 @@ public class HeroesTests
     public void DraggingAHeroOntoASlotPutsItInThePartyAndSwaps ()
     {
         Start ();
-        Give (CharacterNameDB.rowIds.Buddy, 10, true);
+        Give (CharacterNameDB.rowIds.Chloe, 10, true);
         panel.RefreshCollection (RefreshMode.ALL);
 
         void Drag (string hero, int slot)
@@ -297,17 +297,19 @@ public class HeroesTests
             Host.Step ();
         }
 
-        Drag ("Buddy", 2);
-        Assert.Equal (new[] { "EMPTYSLOT0", "Chloe", "Buddy" }, SavedParty ().party0);
-        Assert.False (panel.assignmentView.activeSelf);
-        Assert.Equal ("Buddy", panel.teamCardList[2].characterData.name);
-
-        Drag ("Buddy", 1);
+        Drag ("Chloe", 2);
         Assert.Equal (new[] { "EMPTYSLOT0", "Buddy", "Chloe" }, SavedParty ().party0);
+        Assert.False (panel.assignmentView.activeSelf);
+        Assert.Equal ("Chloe", panel.teamCardList[2].characterData.name);
+
+        Drag ("Chloe", 1);
+        Assert.Equal (new[] { "EMPTYSLOT0", "Chloe", "Buddy" }, SavedParty ().party0);
 
         Start ();
-        Assert.Equal ("Buddy", panel.teamCardList[1].characterData.name);
-        Assert.Equal ("Chloe", panel.teamCardList[2].characterData.name);
+        Assert.Equal ("Chloe", panel.teamCardList[1].characterData.name);
+        Assert.Equal ("Buddy", panel.teamCardList[2].characterData.name);
+        Drag ("Buddy", 0);
+        Assert.Equal (new[] { "Buddy", "Chloe", "EMPTYSLOT2" }, SavedParty ().party0);
     }
 
     // H4
@@ -349,7 +351,7 @@ public class HeroesTests
     public void PickingThreeFreeHeroesAndDeployingSavesTheMission ()
     {
         Start ();
-        foreach (var hero in new[] { CharacterNameDB.rowIds.Buddy, CharacterNameDB.rowIds.Sparky, CharacterNameDB.rowIds.Cluck })
+        foreach (var hero in new[] { CharacterNameDB.rowIds.Chloe, CharacterNameDB.rowIds.Sparky, CharacterNameDB.rowIds.Cluck })
             Give (hero, 10, true);
         var entry = MissionListManager.Instance.contentRoot.GetChild (0).GetComponent<MissionEntry> ();
         entry.Press ();
@@ -363,19 +365,19 @@ public class HeroesTests
         Assert.Equal (InteractMode.ASSIGN_MISSION, panel.interactMode);
         Assert.Equal ("40", details.successRateLabel.text);
 
-        CardOf ("Chloe").Interact ();
+        CardOf ("Buddy").Interact ();
         Assert.Empty (details.selectedHeroes);
-        foreach (var hero in new[] { "Buddy", "Sparky", "Cluck" }) CardOf (hero).Interact ();
+        foreach (var hero in new[] { "Chloe", "Sparky", "Cluck" }) CardOf (hero).Interact ();
         Assert.True (details.deployButton.interactable);
         Assert.True (int.Parse (details.successRateLabel.text) > 40);
         Assert.Contains (PlayerAction.OnFullMissionTeamSelect, actions);
 
         details.Deploy ();
         var saved = SavedParty ();
-        Assert.Equal (new[] { "Buddy", "Sparky", "Cluck" }, saved.heroesInMissionsList.Where (h => h.missionId == 0).Select (h => h.name));
+        Assert.Equal (new[] { "Chloe", "Sparky", "Cluck" }, saved.heroesInMissionsList.Where (h => h.missionId == 0).Select (h => h.name));
         Assert.Equal (0, saved.activeMissionsList.Single ().missionId);
-        Assert.Equal ("Mission Control|Buddy, Sparky and Cluck have been deployed on the mission.", Prompt ());
-        Assert.True (CardOf ("Buddy").statusLabels[(int)HeroStatus.MISSION].activeSelf);
+        Assert.Equal ("Mission Control|Chloe, Sparky and Cluck have been deployed on the mission.", Prompt ());
+        Assert.True (CardOf ("Chloe").statusLabels[(int)HeroStatus.MISSION].activeSelf);
         Assert.Equal (MissionState.ACTIVE, entry.missionState);
 
         details.ResetHeroMenu ();
@@ -389,10 +391,10 @@ public class HeroesTests
     {
         Start ();
         MissionManager.Instance.missionDataList.list[0].baseSuccessRate = 98f;
-        Give (CharacterNameDB.rowIds.Buddy, 10, true);
+        Give (CharacterNameDB.rowIds.Chloe, 10, true);
         MissionListManager.Instance.contentRoot.GetChild (0).GetComponent<MissionEntry> ().Press ();
         Host.Step ();
-        CardOf ("Buddy").Interact ();
+        CardOf ("Chloe").Interact ();
         Assert.Equal ("99", details.successRateLabel.text);
     }
 
