@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Pauses combat (game time stops) with the pause menu shown, and resumes it.
+/// Resumes paused combat: game time runs again and the pause menu hides.
 /// </summary>
 public class PauseManager : MonoBehaviour
 {
@@ -15,13 +15,6 @@ public class PauseManager : MonoBehaviour
     {
         if (_instance == null) _instance = this;
         if (_instance != this) Destroy (gameObject);
-    }
-
-    public void Pause ()
-    {
-        Time.timeScale = 0f;
-        if (pauseMenu) pauseMenu.SetActive (true);
-        PlayerActionTracker.Instance.ReportAction (PlayerAction.OnPauseGame);
     }
 
     public void Unpause ()
