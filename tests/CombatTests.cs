@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using PathologicalGames;
@@ -10,49 +8,20 @@ using UnityStandardAssets.ImageEffects;
 using Xunit;
 
 // Combat (C1-C7) in a Game scene built as the host builds it: pools of prefabs, managers, three war pods.
-public class CombatTests : IDisposable
+public class CombatTests : SceneTest
 {
-    readonly List<PlayerAction> reported = new List<PlayerAction>();
     readonly WarPod[] pods = new WarPod[3];
     readonly List<Button> superButtons = new List<Button>();
     LevelData level;
     int difficulty;
     GameObject specialsShifty, specialsEnergy;
 
-    public CombatTests()
-    {
-        Host.Reset();
-        PoolManager.Reset();
-        UnityEngine.Random.InitState(7);
-        Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
-        PlayerActionTracker.OnPlayerAction += Record;
-    }
-
-    public void Dispose() { PlayerActionTracker.OnPlayerAction -= Record; }
-
-    void Record(PlayerAction action, params string[] param) { reported.Add(action); }
-
-    static T Add<T>(string name, params object[] sets) where T : Component
-    {
-        var go = new GameObject(name);
-        go.SetActive(false);
-        var c = go.AddComponent<T>();
-        for (int i = 0; i < sets.Length; i += 2) Host.Set(c, (string)sets[i], sets[i + 1]);
-        Host.Wire(c);
-        go.SetActive(true);
-        return c;
-    }
+    public CombatTests() { UnityEngine.Random.InitState(7); }
 
     static Character Stats(int hp, int power = 15, int defense = 5, ColorType color = ColorType.Red) =>
         new Character { name = "Unit", hp = hp, power = power, defense = defense, colorType = color, shots = 2, superValue = 30, specialAttackTurn = 2, super = SuperAttack.BARRAGE };
 
-    static GameObject Fx<T>(SpawnPool pool, string name) where T : Component
-    {
-        var p = Host.Prefab(name, typeof(T));
-        Host.Wire(p.GetComponent<T>());
-        pool.AddPrefab(p);
-        return p;
-    }
+    static void Fx<T>(SpawnPool pool, string name) where T : Component => pool.AddPrefab(Prefab<T>(name));
 
     static GameObject Action<T>(SpawnPool pool, string name, ActionIntent intent, params object[] sets) where T : CharacterAction
     {
@@ -124,7 +93,7 @@ public class CombatTests : IDisposable
         Host.Set(horcrux, "particleDirector", director);
         Unit<PlasmaEaterEnemy>(tiles, "Nomnite", "Enemy", BlockType.ENEMY);
         var prism = Unit<PrismBlock>(tiles, "PrismBlock", "Block", BlockType.BLOCK);
-        prism.prismType = Enumerable.Range(0, 4).Select(i => { var g = new GameObject("shape" + i); g.transform.SetParent(prism.transform); return g; }).ToArray();
+        prism.prismType = Parts(prism, "shape", 4);
         prism.prismColliderType = prism.prismType.Select(g => g.AddComponent<PolygonCollider2D>()).ToArray();
 
         level = ScriptableObject.CreateInstance<LevelData>();
@@ -132,35 +101,26 @@ public class CombatTests : IDisposable
         level.gamePlayType = mode;
         level.spawnDatas = wave.Select(w => new SpawnData { wave = 1, spawn = w.spawn, quantity = w.quantity, easyLevel = 1, mediumLevel = 2, hardLevel = 3 }).ToList();
 
-        Add<PlayerActionTracker>("PlayerActionTracker");
-        Add<TechDataManager>("TechDataManager");
-        Add<AbilityManager>("AbilityManager");
-        Add<DominationEventManager>("DominationEventManager");
-        Add<RippleEffect>("RippleEffect");
-        Add<HorcruxManager>("HorcruxManager");
-        Add<PlayerController>("PlayerController");
+        Build(typeof(PlayerActionTracker), typeof(TechDataManager), typeof(AbilityManager), typeof(DominationEventManager),
+            typeof(RippleEffect), typeof(HorcruxManager), typeof(PlayerController));
         for (int i = 0; i < 3; i++) superButtons.Add(new GameObject("Super" + i).AddComponent<Button>());
-        Add<CharacterSuperManager>("CharacterSuperManager", "superButtons", superButtons);
-        Add<SuperAnnouncementManager>("SuperAnnouncementManager");
-        Add<Targeter>("Targeter");
-        Add<Dominance.DominanceShop>("DominanceShop");
-        Add<Dominance.DominanceManager>("DominanceManager");
-        Add<TotalDamageManager>("TotalDamageManager");
-        Add<HealthMeterManager>("HealthMeterManager");
+        Build<CharacterSuperManager>("CharacterSuperManager", c => Host.Set(c, "superButtons", superButtons));
+        Build(typeof(SuperAnnouncementManager), typeof(Targeter), typeof(Dominance.DominanceShop), typeof(Dominance.DominanceManager),
+            typeof(TotalDamageManager), typeof(HealthMeterManager));
         for (int i = 0; i < 3; i++)
         {
             var go = new GameObject("Pod" + i) { tag = "Player" };
             go.transform.position = new Vector3(i, -5, 0);
             var flasher = go.AddComponent<CharacterFlasher>();
             Host.Wire(flasher);
-            pods[i] = Add<WarPod>("Pod" + i, "blockType", BlockType.WARPOD, "flasher", flasher);
+            pods[i] = Build<WarPod>("Pod" + i, p => { p.blockType = BlockType.WARPOD; p.flasher = flasher; });
             pods[i].gameObject.tag = "Player";
             Host.Set(pods[i], "root", pods[i].transform);
             pods[i].InitializeStats(Stats(100, 20, 5), 1);
         }
-        Add<BattleTeamManager>("BattleTeamManager", "warPods", pods.Cast<CombatCharacter>().ToList());
-        Add<SpawnManager>("SpawnManager", "levelData", level, "difficulty", difficulty);
-        Add<CombatManager>("CombatManager");
+        Build<BattleTeamManager>("BattleTeamManager", b => b.warPods = pods.Cast<CombatCharacter>().ToList());
+        Build<SpawnManager>("SpawnManager", s => { s.levelData = level; Host.Set(s, "difficulty", difficulty); });
+        Build(typeof(CombatManager));
         Host.Step();
     }
 
@@ -195,8 +155,8 @@ public class CombatTests : IDisposable
         Assert.False(enemy.gameObject.activeSelf);
         Assert.Equal(1, LiveNamed("Explosion"));
         Assert.Empty(Live<EnemyHealthBar>());
-        Assert.Contains(PlayerAction.OnEnemyDestroyed, reported);
-        Assert.Contains(PlayerAction.OnAllEnemiesCleared, reported);
+        Assert.Contains(PlayerAction.OnEnemyDestroyed, actions);
+        Assert.Contains(PlayerAction.OnAllEnemiesCleared, actions);
     }
 
     [Fact]
@@ -313,7 +273,7 @@ public class CombatTests : IDisposable
         Dominance.DominanceShop.Instance.isActive = false;
         tap.Invoke(block, null);
         Assert.Same(block, Targeter.Instance.target);
-        Assert.Contains(PlayerAction.OnTargetEnemy, reported);
+        Assert.Contains(PlayerAction.OnTargetEnemy, actions);
     }
 
     [Fact]
@@ -324,7 +284,7 @@ public class CombatTests : IDisposable
         var blocks = Tiles<Block>();
 
         blocks[0].TakeHit(Hit(500));
-        Assert.Contains(PlayerAction.OnBlockDestroyed, reported);
+        Assert.Contains(PlayerAction.OnBlockDestroyed, actions);
         Assert.Equal(1, LiveNamed("SplashOrb"));
         Host.Run(0.6f);
         // plasma tech 10, ceil(* 1.3) for the same colour, - 5 defence
@@ -367,7 +327,7 @@ public class CombatTests : IDisposable
         int coins = Dominance.DominanceManager.Instance.shiftyCoins;
         Assert.InRange(coins, GameSettings.minShiftyCoinsAmount, GameSettings.maxShiftyBlockRewardAmount - 1);
         Assert.Equal("+" + coins, Live<CoinRenderer>().Single().GetComponentInChildren<Text>().text);
-        Assert.Contains(PlayerAction.OnHealthBlockDestroyed, reported);
+        Assert.Contains(PlayerAction.OnHealthBlockDestroyed, actions);
 
         specials.Single(b => b.specialAction == specialsEnergy).TakeHit(Hit(500));
         Assert.All(pods, p => Assert.Equal(100f, p.combatData.energy));
@@ -399,7 +359,7 @@ public class CombatTests : IDisposable
         var eater = Tiles<PlasmaEaterEnemy>().Single();
         Tiles<Block>().Single().TakeHit(Hit(500));
         Host.Run(0.6f);
-        Assert.Contains(PlayerAction.OnPlasmaEaterAttract, reported);
+        Assert.Contains(PlayerAction.OnPlasmaEaterAttract, actions);
         Assert.Equal("Special", eater.anim.currentState);
         Assert.Equal(100, eater.GetHP());
     }
@@ -416,7 +376,7 @@ public class CombatTests : IDisposable
         Assert.Equal(new Vector3(0, 2, 0), enemy.transform.position);
 
         var vortex = new GameObject("Vortex").AddComponent<Vortex>();
-        var boss = Add<BossRenderer>("BossRenderer", "vortex", vortex);
+        var boss = Build<BossRenderer>("BossRenderer", b => b.vortex = vortex);
         boss.SetBoss(enemy.transform);
         Host.Step();
         Assert.Equal(new Vector2(0, 2), vortex.center);

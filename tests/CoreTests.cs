@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using Google2u;
@@ -8,25 +7,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class CoreTests
+public class CoreTests : SceneTest
 {
-    public CoreTests ()
-    {
-        Host.Reset ();
-        Application.persistentDataPath = Path.Combine (Path.GetTempPath (), "core-" + Guid.NewGuid ());
-        Directory.CreateDirectory (Application.persistentDataPath);
-    }
-
-    static T Build<T> (string name) where T : Component
-    {
-        var go = new GameObject (name);
-        go.SetActive (false);
-        var c = go.AddComponent<T> ();
-        Host.Wire (c);
-        go.SetActive (true);
-        return c;
-    }
-
     [Fact]
     public void GenericPromptCallsBackWithTheAnswer ()
     {

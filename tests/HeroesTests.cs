@@ -5,69 +5,23 @@ using System.Linq;
 using Google2u;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class HeroesTests
+public class HeroesTests : SceneTest
 {
-    readonly string path = Path.Combine (Path.GetTempPath (), "heroes-" + Guid.NewGuid ());
-    readonly List<PlayerAction> actions = new List<PlayerAction> ();
     HeroPanelManager panel;
     MissionDetailsManager details;
     GameObject statsMenu, inspectorMenu;
 
-    public HeroesTests ()
-    {
-        Host.Reset ();
-        UnbiasedTime.Offset = TimeSpan.Zero;
-        Directory.CreateDirectory (path);
-        Application.persistentDataPath = path;
-    }
-
-    static T Build<T> (string name, Action<T> set = null, Transform parent = null) where T : Component
-    {
-        var go = new GameObject (name);
-        go.SetActive (false);
-        if (parent != null) go.transform.SetParent (parent);
-        var c = go.AddComponent<T> ();
-        Host.Wire (c);
-        set?.Invoke (c);
-        go.SetActive (true);
-        return c;
-    }
-
-    static GameObject[] Parts (Component c, string name, int n)
-    {
-        return Enumerable.Range (0, n).Select (i => { var g = new GameObject (name + i); g.transform.SetParent (c.transform); return g; }).ToArray ();
-    }
-
-    static Text[] Labels (Component c, string name, int n) { return Parts (c, name, n).Select (g => g.AddComponent<Text> ()).ToArray (); }
-
-    /// <summary>
-    /// A hero card as its prefab holds it: five colours, four rarities, stars, the three status
-    /// labels (free, team, mission) and the four skill labels.
-    /// </summary>
+    /// <summary>A hero card as its prefab holds it: five colours and the buttons, its panels hidden.</summary>
     static void Card (HeroCard c)
     {
-        c.colors = Parts (c, "Color", 5);
-        c.rarityCards = Parts (c, "Rarity", 4);
-        c.stars = Parts (c, "Star", 5);
-        c.activeStars = Parts (c, "ActiveStar", 5);
-        c.statusLabels = Parts (c, "Status", 3);
-        c.expeditionStatsLabel = Labels (c, "Skill", 4);
+        CardParts (c, 5);
         c.assignButton.AddComponent<Button> ();
         c.menuButton = c.gameObject.AddComponent<MenuButton> ();
         c.gameObject.AddComponent<LayoutElement> ();
         foreach (var hidden in new[] { c.optionsPanel, c.selectedIcon, c.dim, c.glow }) hidden.SetActive (false);
-    }
-
-    static GameObject Prefab<T> (string name, Action<T> set = null) where T : Component
-    {
-        var prefab = Host.Prefab (name, typeof (T));
-        Host.Wire (prefab.GetComponent<T> ());
-        set?.Invoke (prefab.GetComponent<T> ());
-        return prefab;
     }
 
     /// <summary>
@@ -77,20 +31,10 @@ public class HeroesTests
     void BuildMenu ()
     {
         var menus = Build<MenuEventManager> ("MenuEventManager").transform;
-        Build<GameSettings> ("GameSettings");
-        Build<PlayerActionTracker> ("PlayerActionTracker");
-        Build<DialogMenu> ("DialogMenu");
-        Build<GenericPromptManager> ("GenericPromptManager");
-        Build<RippleEffect> ("RippleEffect");
-        Build<CharacterDataUtility> ("CharacterDataUtility");
-        Build<CharacterDataManager> ("CharacterDataManager");
-        Build<LootDataUtility> ("LootDataUtility");
-        Build<LootDataManager> ("LootDataManager");
-        var resources = Build<PlayerResourcesRenderer> ("PlayerResourcesRenderer");
-        Build<PlayerDataManager> ("PlayerDataManager", p => p.playerResourcesRenderer = resources);
-        Build<PartyDataManager> ("PartyDataManager");
-        Build<ArtifactDataManager> ("ArtifactDataManager");
-        Build<MissionManager> ("MissionManager");
+        Build (typeof (GameSettings), typeof (PlayerActionTracker), typeof (DialogMenu), typeof (GenericPromptManager), typeof (RippleEffect),
+            typeof (CharacterDataUtility), typeof (CharacterDataManager), typeof (LootDataUtility), typeof (LootDataManager));
+        BuildPlayerData ();
+        Build (typeof (PartyDataManager), typeof (ArtifactDataManager), typeof (MissionManager));
         Build<LootPanelManager> ("LootPanel", l => { l.lootTypes = new[] { Loot.Medal }; l.quantityLabels = Labels (l, "Medals", 1); });
         statsMenu = Build<HeroStatsManager> ("HeroStatsMenu", null, menus).gameObject;
         statsMenu.SetActive (false);
@@ -123,18 +67,13 @@ public class HeroesTests
             i.upgradeFlash = Build<Tweener> ("UpgradeFlash", null, i.transform);
             i.levelUpDeltaRenderer = Build<LevelUpDeltaRenderer> ("LevelUpDelta", null, i.transform);
         });
-        inspectorMenu = new GameObject ("ArtifactInspectorMenu");
-        inspectorMenu.transform.SetParent (menus);
-        inspectorMenu.SetActive (false);
+        inspectorMenu = Panel (menus, "ArtifactInspectorMenu");
     }
 
     void Start ()
     {
         Host.Reset ();
-        SceneManager.Register ("Menu", BuildMenu);
-        SceneManager.LoadScene ("Menu");
-        PlayerActionTracker.OnPlayerAction += (a, p) => actions.Add (a);
-        Host.Step ();
+        Load (BuildMenu);
     }
 
     List<HeroCard> Collection ()
@@ -152,7 +91,7 @@ public class HeroesTests
 
     PartyData SavedParty () { return JsonUtility.FromJson<PartyData> (File.ReadAllText (Path.Combine (path, "PartySaveData"))); }
 
-    static string Prompt () { return GenericPromptManager.Instance.titleLabel.text + "|" + GenericPromptManager.Instance.messageLabel.text; }
+    static string Said () { return Prompt.titleLabel.text + "|" + Prompt.messageLabel.text; }
 
     void SaveParty (params string[] team)
     {
@@ -253,11 +192,11 @@ public class HeroesTests
 
         var sparky = CardOf ("Sparky");
         sparky.TryUnlock ();
-        Assert.Equal ("LOCKED|Collect more cards of Sparky\nto unlock this hero.".Replace ("\n", Environment.NewLine), Prompt ());
+        Assert.Equal ("LOCKED|Collect more cards of Sparky\nto unlock this hero.".Replace ("\n", Environment.NewLine), Said ());
         Give (CharacterNameDB.rowIds.Sparky, 6, false);
         panel.RefreshCollection (RefreshMode.ALL);
         CardOf ("Sparky").TryUnlock ();
-        Assert.StartsWith ("AWESOME!|", Prompt ());
+        Assert.StartsWith ("AWESOME!|", Said ());
         Assert.True (CharacterDataManager.Instance.IsUnlocked ("Sparky"));
         Assert.False (CardOf ("Sparky").unlockButton.activeSelf);
 
@@ -273,7 +212,7 @@ public class HeroesTests
         Start ();
         panel.ToggleRemoveMode ();
         panel.teamCardList[1].Interact ();
-        Assert.Equal ("Uh oh!|Your team needs at least one hero.", Prompt ());
+        Assert.Equal ("Uh oh!|Your team needs at least one hero.", Said ());
         Assert.Equal (new[] { "EMPTYSLOT0", "Buddy", "EMPTYSLOT2" }, SavedParty ().party0);
     }
 
@@ -335,7 +274,7 @@ public class HeroesTests
 
         // A success rate of 0 always fails: the heroes come back with no reward.
         entries[0].Press ();
-        Assert.Equal ("Uh oh!|The mission failed. Your heroes are back and ready.", Prompt ());
+        Assert.Equal ("Uh oh!|The mission failed. Your heroes are back and ready.", Said ());
         Assert.Equal (MissionState.INACTIVE, entries[0].missionState);
         var saved = SavedParty ();
         Assert.Empty (saved.heroesInMissionsList);
@@ -376,7 +315,7 @@ public class HeroesTests
         var saved = SavedParty ();
         Assert.Equal (new[] { "Chloe", "Sparky", "Cluck" }, saved.heroesInMissionsList.Where (h => h.missionId == 0).Select (h => h.name));
         Assert.Equal (0, saved.activeMissionsList.Single ().missionId);
-        Assert.Equal ("Mission Control|Chloe, Sparky and Cluck have been deployed on the mission.", Prompt ());
+        Assert.Equal ("Mission Control|Chloe, Sparky and Cluck have been deployed on the mission.", Said ());
         Assert.True (CardOf ("Chloe").statusLabels[(int)HeroStatus.MISSION].activeSelf);
         Assert.Equal (MissionState.ACTIVE, entry.missionState);
 
@@ -418,7 +357,7 @@ public class HeroesTests
     {
         Start ();
         Host.Run (0.5f);
-        PlayerDataManager.Instance.SavePlayerGold (1000);
+        Data.SavePlayerGold (1000);
         LootDataManager.Instance.SaveNewLootData (Loot.Medal, 1);
         LootDataManager.Instance.SaveNewLootData (Loot.PlasmaOrb, 5);
         var blocks = ArtifactPanelManager.Instance.artifactBlockList;
@@ -439,10 +378,10 @@ public class HeroesTests
         Assert.Equal ("+5", inspector.levelUpDeltaRenderer.deltaLabel.text);
 
         inspector.UpgradeArtifact ();
-        GenericPromptManager.Instance.PressConfirm ();
+        Prompt.PressConfirm ();
         Host.Step ();
         Assert.Equal (1, ArtifactDataManager.Instance.GetArtifactLevel (1));
-        Assert.Equal (500, PlayerDataManager.Instance.GetPlayerGold ());
+        Assert.Equal (500, Data.GetPlayerGold ());
         Assert.Equal ("0", LootPanelManager.Instance.quantityLabels[0].text);
         Assert.Equal (0, LootDataManager.Instance.GetLootQuantity (Loot.PlasmaOrb));
         Assert.Equal ("LEVEL 1", lens.levelLabel.text);
@@ -464,7 +403,7 @@ public class HeroesTests
     {
         Start ();
         Host.Run (0.5f);
-        PlayerDataManager.Instance.SavePlayerGold (1000);
+        Data.SavePlayerGold (1000);
         LootDataManager.Instance.SaveNewLootData (Loot.PlasmaOrb, 5);
         var inspector = ArtifactInspector.Instance;
         ArtifactPanelManager.Instance.artifactBlockList[0].Inspect ();
@@ -472,14 +411,9 @@ public class HeroesTests
         Assert.Equal ("<color=red>0</color> /1", inspector.medalsRequirementRenderer.quantityLabel.text);
 
         inspector.UpgradeArtifact ();
-        GenericPromptManager.Instance.PressConfirm ();
+        Prompt.PressConfirm ();
         Host.Step ();
         Assert.Equal (0, ArtifactDataManager.Instance.GetArtifactLevel (1));
-        Assert.Equal (1000, PlayerDataManager.Instance.GetPlayerGold ());
-    }
-
-    static string Label (Component c, string field)
-    {
-        return ((Text)c.GetType ().GetField (field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue (c)).text;
+        Assert.Equal (1000, Data.GetPlayerGold ());
     }
 }

@@ -8,42 +8,11 @@ using PlayFab;
 using PlayFab.ClientModels;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
-public class NewsTests
+public class NewsTests : SceneTest
 {
-    readonly List<PlayerAction> actions = new List<PlayerAction> ();
-    readonly Dictionary<string, GameObject> menus = new Dictionary<string, GameObject> ();
-
-    public NewsTests ()
-    {
-        Host.Reset ();
-        PlayFabStandIn.Reset ();
-        UnbiasedTime.Offset = TimeSpan.Zero;
-        Application.version = "1.0.0";
-        Application.persistentDataPath = Path.Combine (Path.GetTempPath (), "news-" + Guid.NewGuid ());
-        Directory.CreateDirectory (Application.persistentDataPath);
-        PlayerActionTracker.OnPlayerAction += (a, p) => actions.Add (a);
-    }
-
-    static T Build<T> (string name, Action<T> set = null) where T : Component
-    {
-        var go = new GameObject (name);
-        go.SetActive (false);
-        var c = go.AddComponent<T> ();
-        Host.Wire (c);
-        set?.Invoke (c);
-        go.SetActive (true);
-        return c;
-    }
-
-    static GameObject Prefab<T> (string name) where T : Component
-    {
-        var prefab = Host.Prefab (name, typeof (T));
-        Host.Wire (prefab.GetComponent<T> ());
-        return prefab;
-    }
+    public NewsTests () { Application.version = "1.0.0"; }
 
     static GameObject[] Objects (string name, int n, bool active = true)
     {
@@ -65,33 +34,15 @@ public class NewsTests
     void Common (params string[] menuNames)
     {
         var manager = Build<MenuEventManager> ("MenuEventManager");
-        foreach (var n in menuNames.Append ("RewardManager")) {
-            menus[n] = new GameObject (n);
-            menus[n].transform.SetParent (manager.transform);
-            menus[n].SetActive (false);
-        }
+        foreach (var n in menuNames.Append ("RewardManager")) Panel (manager, n);
         Build<PlayFabManager> ("PlayFab", p => p.gameObject.AddComponent<MobBossManager> ());
-        foreach (var t in new[] { typeof (GameSettings), typeof (GameConfig), typeof (PlayerActionTracker), typeof (GameManager),
-            typeof (ServerTime), typeof (BusyScreen), typeof (GenericPromptManager), typeof (StaminaManager), typeof (DialogMenu),
-            typeof (DialogTriggerManager), typeof (DominationEventManager), typeof (SpecialEventManager), typeof (CharacterDataUtility),
-            typeof (CharacterDataManager), typeof (LootDataUtility), typeof (LootDataManager), typeof (TechDataManager),
-            typeof (AbilityManager), typeof (ArtifactDataManager), typeof (PartyDataManager), typeof (LevelUpManager), typeof (TransitionManager) }) {
-            var go = new GameObject (t.Name);
-            go.SetActive (false);
-            Host.Wire (go.AddComponent (t));
-            go.SetActive (true);
-        }
-        var resources = Build<PlayerResourcesRenderer> ("PlayerResourcesRenderer");
-        Build<PlayerDataManager> ("PlayerDataManager", p => p.playerResourcesRenderer = resources);
-        Build<RewardManager> ("RewardScreen", r => {
-            r.rewardCardPrefab = Prefab<RewardCard> ("RewardCard");
-            r.cardSlots = Objects ("Slot", 8).Select (o => o.transform).ToArray ();
-            r.chests = Enum.GetNames (typeof (Rarity)).Select (n => new GameObject (n).AddComponent<Animator> ().gameObject).ToArray ();
-            r.chestBouncers = r.chests.Select (c => c.AddComponent<Tweener> ()).ToArray ();
-            r.parcel = new GameObject ("Parcel").AddComponent<Animator> ().gameObject;
-            r.parcelBouncer = r.parcel.AddComponent<Tweener> ();
-            r.menuButton = r.gameObject.AddComponent<MenuButton> ();
-        });
+        Build (typeof (GameSettings), typeof (GameConfig), typeof (PlayerActionTracker), typeof (GameManager), typeof (ServerTime),
+            typeof (BusyScreen), typeof (GenericPromptManager), typeof (StaminaManager), typeof (DialogMenu), typeof (DialogTriggerManager),
+            typeof (DominationEventManager), typeof (SpecialEventManager));
+        BuildDataManagers ();
+        Build (typeof (PartyDataManager), typeof (LevelUpManager), typeof (TransitionManager));
+        BuildPlayerData ();
+        BuildRewardScreen ();
     }
 
     void BuildMenu ()
@@ -137,10 +88,7 @@ public class NewsTests
 
     void StartGame ()
     {
-        SceneManager.Register ("Menu", BuildMenu);
-        SceneManager.Register ("Game", BuildGame);
-        SceneManager.LoadScene ("Menu");
-        Host.Step ();
+        Load (BuildMenu, BuildGame);
     }
 
     EndGameManager Play (LevelData l)
@@ -166,8 +114,6 @@ public class NewsTests
         return l;
     }
 
-    static PlayerDataManager Data { get { return PlayerDataManager.Instance; } }
-    static GenericPromptManager Prompt { get { return GenericPromptManager.Instance; } }
 
     static TitleNewsItem News (string title, double hoursAgo, Func<NewsPacket, NewsPacket> set = null)
     {
@@ -223,7 +169,7 @@ public class NewsTests
         SceneManager.LoadScene ("Menu");   // back from a battle
         var b = BulletinManager.Instance;
         Host.Step ();
-        Assert.True (menus["BulletinMenu"].activeSelf);
+        Assert.True (Menu ("BulletinMenu").activeSelf);
         Assert.True (PlayerPrefs.HasKey ("LastBulletinFetch"));
         Assert.Equal ("Big Update", b.titleLabel.text);
         var sub = b.pooledSubContents.Single ();
@@ -249,12 +195,12 @@ public class NewsTests
         Assert.False (b.infoButton.transform.parent.gameObject.activeSelf);
         Assert.False (sub.gameObject.activeSelf);
         b.okButton.onClick.Invoke ();
-        Assert.False (menus["BulletinMenu"].activeSelf);
+        Assert.False (Menu ("BulletinMenu").activeSelf);
 
         // no automatic fetch again within two hours
         SceneManager.LoadScene ("Menu");
         Host.Step ();
-        Assert.False (menus["BulletinMenu"].activeSelf);
+        Assert.False (Menu ("BulletinMenu").activeSelf);
     }
 
     [Fact]
@@ -269,7 +215,7 @@ public class NewsTests
         var b = BulletinManager.Instance;
 
         b.RequestNews (true);
-        Assert.False (menus["BulletinMenu"].activeSelf);
+        Assert.False (Menu ("BulletinMenu").activeSelf);
         Assert.Equal (UIDB.Instance.GetRow (UIDB.rowIds.NoNews).GetStringDataByIndex (0), Prompt.messageLabel.text);
         Assert.False (BusyScreen.Instance.isShown);
 
@@ -277,7 +223,7 @@ public class NewsTests
         b.RequestNews (true);
         Assert.Equal ("For you", b.titleLabel.text);
         b.skipButton.onClick.Invoke ();
-        Assert.False (menus["BulletinMenu"].activeSelf);
+        Assert.False (Menu ("BulletinMenu").activeSelf);
 
         PlayFabStandIn.Online = false;
         b.RequestNews (true);
@@ -354,7 +300,7 @@ public class NewsTests
         MobBossManager.Instance.RequestGlobalLeaderboardData ((ok, t) => { });
         var menu = MobBossMenu.Instance;
         menu.RenderMobBossMenu ();
-        Assert.True (menus["MobBossMenu"].activeSelf);
+        Assert.True (Menu ("MobBossMenu").activeSelf);
         Assert.Equal ("25,000", menu.totalDamageLabel.text);
         Assert.StartsWith ("Ends in 1d 1h 59m", menu.timerLabel.text);
         Assert.Equal (2, menu.prizeTiers.Count);
@@ -367,7 +313,7 @@ public class NewsTests
         Host.Run (1f);
         Assert.Equal (new[] { true, false }, Data.GetClaimedPrizeTiers ());
         Assert.Equal (gold + 500, Data.GetPlayerGold ());
-        Assert.True (menus["RewardManager"].activeSelf);
+        Assert.True (Menu ("RewardManager").activeSelf);
         menu.RefreshPrizeTiers ();
         Assert.False (menu.prizeTiers[0].claimButton.gameObject.activeSelf);
 
@@ -393,7 +339,7 @@ public class NewsTests
         var l = Level ("C0L3", LevelType.MainCampaign, GamePlayType.Random, 3, false);   // no enemies: won at once
         var end = Play (l);
         Host.Run (3f);
-        Assert.True (menus["VictoryMenu"].activeSelf);
+        Assert.True (Menu ("VictoryMenu").activeSelf);
         Assert.Contains (PlayerAction.OnViewVictoryPage, actions);
         Assert.True (end.stars[0].activeSelf);
         Assert.False (end.stars[1].activeSelf);
@@ -450,7 +396,7 @@ public class NewsTests
         Assert.Equal (PromptsDB.Instance.GetRow (PromptsDB.rowIds.NoCrystal).GetStringDataByIndex (0), Prompt.messageLabel.text);
         Assert.Equal (15, Data.GetPlayerCrystal ());
         Prompt.PressConfirm ();
-        Assert.True (menus["DefeatMenu"].activeSelf);
+        Assert.True (Menu ("DefeatMenu").activeSelf);
         Assert.Equal (0f, Time.timeScale);
         Assert.Equal ("x5", end.staminaRequirementLabel.text);
         Assert.True (end.quitButton.interactable);
@@ -474,7 +420,7 @@ public class NewsTests
         CombatManager.Instance.score = 500;
         HealthMeterManager.Instance.UpdateHealth (-1000);
         Host.Run (1f);
-        Assert.True (menus["EndlessResultsMenu"].activeSelf);
+        Assert.True (Menu ("EndlessResultsMenu").activeSelf);
         Assert.Equal ("500", end.currentScoreLabel.text);
         Assert.Equal ("900", end.highScoreLabel.text);
         Assert.False (end.retryButton.activeSelf);   // no Domination event running
@@ -483,7 +429,7 @@ public class NewsTests
         CombatManager.Instance.score = 700;
         HealthMeterManager.Instance.UpdateHealth (-1000);
         Host.Run (1f);
-        Assert.True (menus["MobBossResultsMenu"].activeSelf);
+        Assert.True (Menu ("MobBossResultsMenu").activeSelf);
         Assert.Equal ("700", end.mobBossCurrentScoreLabel.text);
         Assert.Equal ("25,000", end.mobBossTotalScoreLabel.text);
         Assert.True (end.mobBossRetryButton.activeSelf);

@@ -9,45 +9,9 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class PlayerTests
+public class PlayerTests : SceneTest
 {
-    readonly string path = Path.Combine (Path.GetTempPath (), "player-" + Guid.NewGuid ());
     GameObject rewardPanel;
-    readonly List<PlayerAction> actions = new List<PlayerAction> ();
-
-    public PlayerTests ()
-    {
-        Host.Reset ();
-        PlayFabStandIn.Reset ();
-        UnbiasedTime.Offset = TimeSpan.Zero;
-        Directory.CreateDirectory (path);
-        Application.persistentDataPath = path;
-    }
-
-    static T Build<T> (string name, Action<T> set = null) where T : Component
-    {
-        var go = new GameObject (name);
-        go.SetActive (false);
-        var c = go.AddComponent<T> ();
-        Host.Wire (c);
-        set?.Invoke (c);
-        go.SetActive (true);
-        return c;
-    }
-
-    static T Child<T> (string name) where T : Component { return new GameObject (name).AddComponent<T> (); }
-
-    static GameObject[] Parts (Component owner, int n)
-    {
-        return Enumerable.Range (0, n).Select (i => { var g = new GameObject ("Part" + i); g.transform.SetParent (owner.transform); return g; }).ToArray ();
-    }
-
-    static GameObject WiredPrefab<T> (string name) where T : Component
-    {
-        var prefab = Host.Prefab (name, typeof (T));
-        Host.Wire (prefab.GetComponent<T> ());
-        return prefab;
-    }
 
     /// <summary>
     /// The Menu scene's managers as the host builds them: the reward screen's component sits on an
@@ -56,46 +20,15 @@ public class PlayerTests
     void BuildMenu ()
     {
         var menus = Build<MenuEventManager> ("MenuEventManager");
-        Build<GameSettings> ("GameSettings");
-        Build<PlayerActionTracker> ("PlayerActionTracker");
-        Build<SpecialEventManager> ("SpecialEventManager");
-        Build<DominationEventManager> ("DominationEventManager");
-        Build<StaminaManager> ("StaminaManager");
-        Build<PlayFabManager> ("PlayFabManager");
-        Build<CharacterDataUtility> ("CharacterDataUtility");
-        Build<CharacterDataManager> ("CharacterDataManager");
-        Build<LootDataUtility> ("LootDataUtility");
-        Build<LootDataManager> ("LootDataManager");
-        Build<TechDataManager> ("TechDataManager");
-        Build<AbilityManager> ("AbilityManager");
-        Build<ArtifactDataManager> ("ArtifactDataManager");
-        Build<PartyDataManager> ("PartyDataManager");
-        Build<HeroPanelManager> ("HeroPanelManager", h => {
-            h.heroCardTemplate = WiredPrefab<HeroCard> ("HeroCard");
-            var c = h.heroCardTemplate.GetComponent<HeroCard> ();
-            c.colors = Parts (c, 6);
-            c.rarityCards = Parts (c, 4);
-            c.stars = Parts (c, 5);
-            c.activeStars = Parts (c, 5);
-            c.statusLabels = Parts (c, 3);
-            c.expeditionStatsLabel = Parts (c, 4).Select (g => g.AddComponent<Text> ()).ToArray ();
-        });
-        Build<LevelUpManager> ("LevelUpManager");
-        var resources = Build<PlayerResourcesRenderer> ("PlayerResourcesRenderer");
-        Build<PlayerDataManager> ("PlayerDataManager", p => p.playerResourcesRenderer = resources);
-        rewardPanel = new GameObject ("RewardManager");
-        rewardPanel.transform.SetParent (menus.transform);
-        rewardPanel.SetActive (false);
-        Build<RewardManager> ("RewardScreen", r => {
-            r.rewardCardPrefab = WiredPrefab<RewardCard> ("RewardCard");
-            r.cardSlots = Enumerable.Range (0, 8).Select (i => new GameObject ("Slot" + i).transform).ToArray ();
-            r.chests = Enum.GetNames (typeof (Rarity)).Select (n => Child<Animator> (n + "Chest").gameObject).ToArray ();
-            r.chestBouncers = r.chests.Select (c => c.AddComponent<Tweener> ()).ToArray ();
-            r.parcel = Child<Animator> ("Parcel").gameObject;
-            r.parcelBouncer = r.parcel.AddComponent<Tweener> ();
-            r.menuButton = r.gameObject.AddComponent<MenuButton> ();
-        });
-        PlayerActionTracker.OnPlayerAction += (a, p) => actions.Add (a);
+        Build (typeof (GameSettings), typeof (PlayerActionTracker), typeof (SpecialEventManager), typeof (DominationEventManager),
+            typeof (StaminaManager), typeof (PlayFabManager));
+        BuildDataManagers ();
+        Build (typeof (PartyDataManager));
+        Build<HeroPanelManager> ("HeroPanelManager", h => h.heroCardTemplate = Prefab<HeroCard> ("HeroCard", c => CardParts (c, 6)));
+        Build (typeof (LevelUpManager));
+        rewardPanel = Panel (menus, "RewardManager");
+        BuildPlayerData ();
+        BuildRewardScreen ();
     }
 
     /// <summary>
@@ -105,10 +38,8 @@ public class PlayerTests
     PlayerDataManager Start ()
     {
         Host.Reset ();
-        SceneManager.Register ("Menu", BuildMenu);
-        SceneManager.LoadScene ("Menu");
-        Host.Step ();
-        return PlayerDataManager.Instance;
+        Load (BuildMenu);
+        return Data;
     }
 
     PlayerData SavedFile ()
@@ -116,9 +47,7 @@ public class PlayerTests
         return JsonUtility.FromJson<PlayerData> (Decrypt.DecryptString (File.ReadAllText (Path.Combine (path, "PlayerSaveData"))));
     }
 
-    static GameObject Part<T> (string field) where T : Component { return Host.Find<T> ().transform.Find (field).gameObject; }
-
-    static string Label<T> (string field) where T : Component { return Part<T> (field).GetComponent<Text> ().text; }
+    static Component Resources { get { return Host.Find<PlayerResourcesRenderer> (); } }
 
     static string ToCloud (PlayerData data) { return Encrypt.EncryptString (JsonUtility.ToJson (data)); }
 
@@ -142,7 +71,7 @@ public class PlayerTests
         data = Start ();
         Assert.Equal (250, data.GetPlayerGold ());
         Assert.True (data.GetMainTriggerProgress (0));
-        Assert.Equal ("250", Label<PlayerResourcesRenderer> ("goldLabel"));
+        Assert.Equal ("250", Label (Resources, "goldLabel"));
 
         // Back to the menu from another scene: PlayFab stays logged in and the merge runs in Awake.
         var playFab = PlayFabManager.Instance;
@@ -170,7 +99,7 @@ public class PlayerTests
         Assert.Equal (13, data.GetPlayerStamina ());
         // The leftover 100 seconds count toward the next gain.
         Assert.InRange ((UnbiasedTime.Instance.Now () - data.GetLastStaminaEvent ()).TotalSeconds, 95, 110);
-        Assert.Equal ("999", Label<PlayerResourcesRenderer> ("goldLabel"));
+        Assert.Equal ("999", Label (Resources, "goldLabel"));
         Assert.True (SavedFile ().transactions > 40);
     }
 
@@ -206,11 +135,11 @@ public class PlayerTests
         var data = Start ();
         data.SavePlayerGold (300);
         data.SavePlayerGold (-120);
-        Assert.Equal ("180", Label<PlayerResourcesRenderer> ("goldLabel"));
+        Assert.Equal ("180", Label (Resources, "goldLabel"));
         Assert.Contains (PlayerAction.OnSpendCoin, actions);
         data.SavePlayerCrystal (40);
         data.SavePlayerCrystal (15, true);
-        Assert.Equal ("15", Label<PlayerResourcesRenderer> ("crystalLabel"));
+        Assert.Equal ("15", Label (Resources, "crystalLabel"));
         data.SavePlayerKeys (2, true);
         data.SavePlayerProgress (3, true);
         Assert.Equal (3, data.GetPlayerProgress ());
@@ -220,9 +149,9 @@ public class PlayerTests
         Assert.True (LevelUpManager.Instance.canPlayerLevelUp);
         LevelUpManager.Instance.ShowPlayerLevelUp ();
         Assert.Equal (2, data.GetPlayerLevel ());
-        Assert.True (Part<LevelUpManager> ("levelUpPanel").activeSelf);
-        Assert.Equal ("2", Label<LevelUpManager> ("levelLabel"));
-        Assert.Equal ("x10", Label<LevelUpManager> ("rewardLabel"));
+        Assert.True (Part (LevelUpManager.Instance, "levelUpPanel").activeSelf);
+        Assert.Equal ("2", Label (LevelUpManager.Instance, "levelLabel"));
+        Assert.Equal ("x10", Label (LevelUpManager.Instance, "rewardLabel"));
         Assert.False (LevelUpManager.Instance.canPlayerLevelUp);
 
         LevelUpManager.Instance.ClaimLevelUpReward ();
@@ -244,10 +173,10 @@ public class PlayerTests
     {
         var data = Start ();
         var stamina = StaminaManager.Instance;
-        Assert.Equal ("30/30", Label<PlayerResourcesRenderer> ("staminaLabel"));
+        Assert.Equal ("30/30", Label (Resources, "staminaLabel"));
         Assert.True (stamina.UseStamina (5, false));
         Assert.False (stamina.UseStamina (26, false));
-        Assert.Equal ("25/30", Label<PlayerResourcesRenderer> ("staminaLabel"));
+        Assert.Equal ("25/30", Label (Resources, "staminaLabel"));
 
         UnbiasedTime.Offset = TimeSpan.FromSeconds (2 * GameSettings.secondsPerStaminaGain + 10);
         Host.Run (1.1f);
@@ -258,7 +187,7 @@ public class PlayerTests
 
         Assert.True (stamina.UseStamina (5, true));
         Assert.False (stamina.UseStamina (1, true));
-        Assert.Equal ("0/5", Label<PlayerResourcesRenderer> ("specialStaminaLabel"));
+        Assert.Equal ("0/5", Label (Resources, "specialStaminaLabel"));
         UnbiasedTime.Offset += TimeSpan.FromSeconds (GameSettings.secondsPerSpecialStaminaGain);
         Host.Run (1.1f);
         Assert.Equal (1, data.GetPlayerSpecialStamina ());
@@ -416,7 +345,7 @@ public class PlayerTests
         Assert.False (rewardPanel.activeSelf);
         Assert.Contains (PlayerAction.OnClaimRewards, actions);
         Assert.Equal (2, data.GetPlayerLevel ());
-        Assert.True (Part<LevelUpManager> ("levelUpPanel").activeSelf);
+        Assert.True (Part (LevelUpManager.Instance, "levelUpPanel").activeSelf);
     }
 
     // R3

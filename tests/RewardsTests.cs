@@ -9,81 +9,22 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class RewardsTests
+public class RewardsTests : SceneTest
 {
-    readonly string path = Path.Combine (Path.GetTempPath (), "rewards-" + Guid.NewGuid ());
-    readonly List<(PlayerAction action, string[] param)> actions = new List<(PlayerAction, string[])> ();
-
-    public RewardsTests ()
-    {
-        Host.Reset ();
-        PlayFabStandIn.Reset ();
-        UnbiasedTime.Offset = TimeSpan.Zero;
-        Directory.CreateDirectory (path);
-        Application.persistentDataPath = path;
-    }
-
-    static T Build<T> (string name, Action<T> set = null) where T : Component
-    {
-        var go = new GameObject (name);
-        go.SetActive (false);
-        var c = go.AddComponent<T> ();
-        Host.Wire (c);
-        set?.Invoke (c);
-        go.SetActive (true);
-        return c;
-    }
-
-    static T Child<T> (string name) where T : Component { return new GameObject (name).AddComponent<T> (); }
-
-    static GameObject WiredPrefab<T> (string name) where T : Component
-    {
-        var prefab = Host.Prefab (name, typeof (T));
-        Host.Wire (prefab.GetComponent<T> ());
-        return prefab;
-    }
-
-    static GameObject Part (Component c, string field) { return c.transform.Find (field).gameObject; }
-
-    static string Label (Component c, string field) { return Part (c, field).GetComponent<Text> ().text; }
-
     /// <summary>The Menu scene's managers that the reward jobs go through, then the job's own screen.</summary>
     PlayerDataManager BuildMenu (Action screen)
     {
-        var menus = Build<MenuEventManager> ("MenuEventManager");
-        Build<GameSettings> ("GameSettings");
-        Build<PlayerActionTracker> ("PlayerActionTracker");
-        Build<ServerTime> ("ServerTime");
-        Build<GenericPromptManager> ("GenericPromptManager");
-        Build<TransitionManager> ("TransitionManager");
-        Build<CharacterDataUtility> ("CharacterDataUtility");
-        Build<CharacterDataManager> ("CharacterDataManager");
-        Build<LootDataUtility> ("LootDataUtility");
-        Build<LootDataManager> ("LootDataManager");
-        Build<TechDataManager> ("TechDataManager");
-        Build<AbilityManager> ("AbilityManager");
-        Build<ArtifactDataManager> ("ArtifactDataManager");
-        Build<PartyDataManager> ("PartyDataManager");
-        var resources = Build<PlayerResourcesRenderer> ("PlayerResourcesRenderer");
-        Build<PlayerDataManager> ("PlayerDataManager", p => p.playerResourcesRenderer = resources);
-        var rewardPanel = new GameObject ("RewardManager");
-        rewardPanel.transform.SetParent (menus.transform);
-        rewardPanel.SetActive (false);
-        Build<RewardManager> ("RewardScreen", r => {
-            r.rewardCardPrefab = WiredPrefab<RewardCard> ("RewardCard");
-            r.cardSlots = Enumerable.Range (0, 8).Select (i => new GameObject ("Slot" + i).transform).ToArray ();
-            r.chests = Enum.GetNames (typeof (Rarity)).Select (n => Child<Animator> (n + "Chest").gameObject).ToArray ();
-            r.chestBouncers = r.chests.Select (c => c.AddComponent<Tweener> ()).ToArray ();
-            r.parcel = Child<Animator> ("Parcel").gameObject;
-            r.parcelBouncer = r.parcel.AddComponent<Tweener> ();
-            r.menuButton = r.gameObject.AddComponent<MenuButton> ();
-        });
-        PlayerActionTracker.OnPlayerAction += (a, p) => actions.Add ((a, p));
+        Panel (Build<MenuEventManager> ("MenuEventManager"), "RewardManager");
+        Build (typeof (GameSettings), typeof (PlayerActionTracker), typeof (ServerTime), typeof (GenericPromptManager), typeof (TransitionManager));
+        BuildDataManagers ();
+        Build (typeof (PartyDataManager));
+        BuildPlayerData ();
+        BuildRewardScreen ();
         screen ();
-        return PlayerDataManager.Instance;
+        return Data;
     }
 
-    static string Prompt () { return GenericPromptManager.Instance.isShown ? GenericPromptManager.Instance.messageLabel.text : null; }
+    static string Said () { return Prompt.isShown ? Prompt.messageLabel.text : null; }
 
     static double Seconds (string hms)
     {
@@ -96,7 +37,7 @@ public class RewardsTests
     {
         DailyRewardsManager calendar = null;
         BuildMenu (() => calendar = Build<DailyRewardsManager> ("DailyRewards", d =>
-            Host.Set (d, "dailyRewardCardTemplate", WiredPrefab<DailyRewardCard> ("DailyRewardCard").GetComponent<DailyRewardCard> ())));
+            Host.Set (d, "dailyRewardCardTemplate", Prefab<DailyRewardCard> ("DailyRewardCard").GetComponent<DailyRewardCard> ())));
         Host.Run (1.5f);
         return calendar;
     }
@@ -107,7 +48,7 @@ public class RewardsTests
     public void DailyRewardIsClaimedOnFirstDayThenCountsDownToTomorrow ()
     {
         var calendar = Calendar ();
-        var data = PlayerDataManager.Instance;
+        var data = Data;
         Assert.Equal (16, data.GetDailyRewardsData ().Count);
         Assert.True (Part (calendar, "claimButton").GetComponent<Button> ().interactable);
         Assert.Equal ("0:00:00", Label (calendar, "timerLabel"));
@@ -126,7 +67,7 @@ public class RewardsTests
         Assert.False (Part (calendar, "claimButton").GetComponent<Button> ().interactable);
         DateTime now = UnbiasedTime.Instance.Now ();
         Assert.InRange (Seconds (Label (calendar, "timerLabel")), (now.Date.AddDays (1) - now).TotalSeconds - 2, (now.Date.AddDays (1) - now).TotalSeconds + 1);
-        Assert.Contains (actions, a => a.action == PlayerAction.OnClaimDailyReward);
+        Assert.Contains (PlayerAction.OnClaimDailyReward, actions);
     }
 
     [Fact]
@@ -151,7 +92,7 @@ public class RewardsTests
     public void ClaimingTheSixteenthDayStartsANewSet ()
     {
         var calendar = Calendar ();
-        var data = PlayerDataManager.Instance;
+        var data = Data;
         data.SaveDailyRewardsClaimed (15);
         var hero = data.GetDailyRewardsData ()[15].heroName;
         Assert.Contains (hero, GameSettings.epicCards);
@@ -234,7 +175,7 @@ public class RewardsTests
             handler = Build<StarterPackButtonHandler> ("StarterPackButton");
             Build<StarterPackManager> ("StarterPackManager", m => {
                 Host.Set (m, "buttonHandler", handler);
-                Host.Set (m, "starterPackCardTemplate", WiredPrefab<StarterPackCard> ("StarterPackCard").GetComponent<StarterPackCard> ());
+                Host.Set (m, "starterPackCardTemplate", Prefab<StarterPackCard> ("StarterPackCard").GetComponent<StarterPackCard> ());
             });
         });
         Host.Run (1.5f);
@@ -266,7 +207,7 @@ public class RewardsTests
     public void FreeCoinsVideoGrantsCoinsThenCoolsDownForAnHour ()
     {
         var ads = AdsScene ();
-        var data = PlayerDataManager.Instance;
+        var data = Data;
         Assert.Equal ("FREE COINS", Label (ads, "timerLabel"));
         int gold = data.GetPlayerGold ();
 
@@ -275,20 +216,20 @@ public class RewardsTests
         Assert.Contains (data.GetPlayerGold () - gold, GameSettings.adCoinRewards);
         Assert.InRange ((UnbiasedTime.Instance.Now () - data.GetLastAdEvent ()).TotalSeconds, 0, 5);
         Assert.Equal ("0h 59m", Label (ads, "timerLabel"));
-        Assert.Contains (actions, a => a.action == PlayerAction.OnRewardedAds);
+        Assert.Contains (PlayerAction.OnRewardedAds, actions);
 
         gold = data.GetPlayerGold ();
         ads.ShowRewardedVideo ();
         Host.Run (1.1f);
         Assert.Equal (gold, data.GetPlayerGold ());
-        Assert.Equal ("No video is available right now. Please try again later.", Prompt ());
+        Assert.Equal ("No video is available right now. Please try again later.", Said ());
     }
 
     [Fact]
     public void SkippedVideoGivesNothingAndSaysSo ()
     {
         var ads = AdsScene ();
-        var data = PlayerDataManager.Instance;
+        var data = Data;
         int gold = data.GetPlayerGold ();
         AdMobManager.Instance.isAdReady = false;
         Advertisement.NextResult = ShowResult.Skipped;
@@ -297,8 +238,8 @@ public class RewardsTests
         Host.Run (1.1f);
         Assert.Equal (gold, data.GetPlayerGold ());
         Assert.Equal (new DateTime (), data.GetLastAdEvent ());
-        Assert.Equal ("The video was skipped, so no reward was given.", Prompt ());
-        Assert.Contains (actions, a => a.action == PlayerAction.OnSkippedAds);
+        Assert.Equal ("The video was skipped, so no reward was given.", Said ());
+        Assert.Contains (PlayerAction.OnSkippedAds, actions);
     }
 
     // R8
@@ -318,7 +259,7 @@ public class RewardsTests
         Assert.Equal (new[] { "LogTime", "SubmitMobScore" }, PlayFabStandIn.CloudScriptCalls.Select (c => c.FunctionName));
         var submitted = PlayFabStandIn.CloudScriptCalls[1].FunctionParameter;
         Assert.Equal (1200, submitted.GetType ().GetProperty ("val").GetValue (submitted));
-        Assert.Equal ("2400", actions.Single (a => a.action == PlayerAction.OnMobBossScoreDoubled).param[0]);
+        Assert.Equal ("2400", reported.Single (a => a.action == PlayerAction.OnMobBossScoreDoubled).param[0]);
         Assert.False (doubler.root.activeSelf);
     }
 

@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using PlayFab;
 using PlayFab.ClientModels;
@@ -10,43 +8,9 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class ShopTests
+public class ShopTests : SceneTest
 {
-    readonly List<PlayerAction> actions = new List<PlayerAction> ();
-
-    public ShopTests ()
-    {
-        Host.Reset ();
-        PlayFabStandIn.Reset ();
-        UnbiasedTime.Offset = TimeSpan.Zero;
-        Application.persistentDataPath = Path.Combine (Path.GetTempPath (), "shop-" + Guid.NewGuid ());
-        Directory.CreateDirectory (Application.persistentDataPath);
-        PurchaseValidator.Instance.TestAnswer = false;
-    }
-
-    static T Build<T> (string name, Action<T> set = null) where T : Component
-    {
-        var go = new GameObject (name);
-        go.SetActive (false);
-        var c = go.AddComponent<T> ();
-        Host.Wire (c);
-        set?.Invoke (c);
-        go.SetActive (true);
-        return c;
-    }
-
-    static GameObject WiredPrefab<T> (string name) where T : Component
-    {
-        var prefab = Host.Prefab (name, typeof (T));
-        Host.Wire (prefab.GetComponent<T> ());
-        return prefab;
-    }
-
-    static GameObject Part (Component c, string field) { return c.transform.Find (field).gameObject; }
-    static string Label (Component c, string field) { return Part (c, field).GetComponent<Text> ().text; }
-    static GenericPromptManager Prompt { get { return GenericPromptManager.Instance; } }
-    static PlayerDataManager Player { get { return PlayerDataManager.Instance; } }
-    static GameObject Menu (string name) { return MenuEventManager.Instance.transform.Find (name).gameObject; }
+    public ShopTests () { PurchaseValidator.Instance.TestAnswer = false; }
 
     /// <summary>
     /// The Menu scene's managers and the shop's parts as the host builds them; each menu panel is
@@ -55,71 +19,34 @@ public class ShopTests
     void BuildMenu ()
     {
         var menus = Build<MenuEventManager> ("MenuEventManager");
-        foreach (var name in new[] { "RewardManager", "PurchaseMenu", "SpecialEventMenu", "EventShopMenu", "LeaderboardMenu" }) {
-            var panel = new GameObject (name);
-            panel.transform.SetParent (menus.transform);
-            panel.SetActive (false);
-        }
-        Build<GameSettings> ("GameSettings");
-        Build<GameManager> ("GameManager");
-        Build<GameConfig> ("GameConfig");
-        Build<PlayerActionTracker> ("PlayerActionTracker");
+        foreach (var name in new[] { "RewardManager", "PurchaseMenu", "SpecialEventMenu", "EventShopMenu", "LeaderboardMenu" }) Panel (menus, name);
+        Build (typeof (GameSettings), typeof (GameManager), typeof (GameConfig), typeof (PlayerActionTracker));
         Build<GenericPromptManager> ("GenericPromptManager", p => p.root.SetActive (false));
         Build<BusyScreen> ("BusyScreen", b => Part (b, "root").SetActive (false));
-        Build<QuickPrompter> ("QuickPrompter");
-        Build<TransitionManager> ("TransitionManager");
-        Build<DominationEventManager> ("DominationEventManager");
-        Build<StaminaManager> ("StaminaManager");
-        Build<PlayFabManager> ("PlayFabManager");
-        Build<CharacterDataUtility> ("CharacterDataUtility");
-        Build<CharacterDataManager> ("CharacterDataManager");
-        Build<LootDataUtility> ("LootDataUtility");
-        Build<LootDataManager> ("LootDataManager");
-        Build<TechDataManager> ("TechDataManager");
-        Build<AbilityManager> ("AbilityManager");
-        Build<ArtifactDataManager> ("ArtifactDataManager");
-        Build<ArtifactPanelManager> ("ArtifactPanelManager", a => a.artifactBlockTemplate = WiredPrefab<ArtifactBlock> ("ArtifactBlock"));
-        Build<PartyDataManager> ("PartyDataManager");
-        Build<HeroPanelManager> ("HeroPanelManager", h => {
-            h.heroCardTemplate = WiredPrefab<HeroCard> ("HeroCard");
-            h.heroCardTemplate.GetComponent<HeroCard> ().statusLabels = new GameObject[3];
-        });
-        Build<LevelUpManager> ("LevelUpManager");
-        var resources = Build<PlayerResourcesRenderer> ("PlayerResourcesRenderer");
-        Build<PlayerDataManager> ("PlayerDataManager", p => p.playerResourcesRenderer = resources);
-        Build<RewardManager> ("RewardScreen", r => {
-            r.rewardCardPrefab = WiredPrefab<RewardCard> ("RewardCard");
-            r.cardSlots = Enumerable.Range (0, 8).Select (i => new GameObject ("Slot" + i).transform).ToArray ();
-            r.chests = Enum.GetNames (typeof (Rarity)).Select (n => new GameObject (n + "Chest").AddComponent<Animator> ().gameObject).ToArray ();
-            r.chestBouncers = r.chests.Select (c => c.AddComponent<Tweener> ()).ToArray ();
-            r.parcel = new GameObject ("Parcel").AddComponent<Animator> ().gameObject;
-            r.parcelBouncer = r.parcel.AddComponent<Tweener> ();
-            r.menuButton = r.gameObject.AddComponent<MenuButton> ();
-        });
-        Build<PurchaseMenuManager> ("PurchaseMenuManager");
-        Build<MailboxManager> ("MailboxManager");
-        Build<AnalyticsManager> ("AnalyticsManager");
-        Build<GameServicesManager> ("GameServicesManager");
-        Build<LeaderboardManager> ("LeaderboardManager");
-        Build<SpecialEventMenuManager> ("SpecialEventMenuManager");
+        Build (typeof (QuickPrompter), typeof (TransitionManager), typeof (DominationEventManager), typeof (StaminaManager), typeof (PlayFabManager));
+        BuildDataManagers ();
+        Build<ArtifactPanelManager> ("ArtifactPanelManager", a => a.artifactBlockTemplate = Prefab<ArtifactBlock> ("ArtifactBlock"));
+        Build (typeof (PartyDataManager));
+        Build<HeroPanelManager> ("HeroPanelManager", h => h.heroCardTemplate = Prefab<HeroCard> ("HeroCard", c => c.statusLabels = new GameObject[3]));
+        Build (typeof (LevelUpManager));
+        BuildPlayerData ();
+        BuildRewardScreen ();
+        Build (typeof (PurchaseMenuManager), typeof (MailboxManager), typeof (AnalyticsManager), typeof (GameServicesManager),
+            typeof (LeaderboardManager), typeof (SpecialEventMenuManager));
         var eventButton = Build<SpecialEventButton> ("SpecialEventButton");
         Build<SpecialEventManager> ("SpecialEventManager", m => Host.Set (m, "specialEventButton", eventButton));
-        PlayerActionTracker.OnPlayerAction += (a, p) => actions.Add (a);
     }
 
     void Start (int gold = 0)
     {
-        SceneManager.Register ("Menu", BuildMenu);
-        SceneManager.Register ("Game", () => new GameObject ("Board"));
-        SceneManager.LoadScene ("Menu");
-        Host.Step ();
-        Player.SavePlayerGold (gold, true);
+        Load (BuildMenu, () => new GameObject ("Board"));
+        Data.SavePlayerGold (gold, true);
     }
 
     static Purchasable DailyHeroCard (int bought = 0)
     {
         var card = Build<Purchasable> ("HeroCard", c => { c.purchaseType = PurchaseType.Hero; c.purchaseLimit = PurchaseLimit.Daily; });
-        for (int i = 0; i < bought; i++) Player.SaveDailyCardPurchased (Rarity.RARE, 1, Operation.Addition);
+        for (int i = 0; i < bought; i++) Data.SaveDailyCardPurchased (Rarity.RARE, 1, Operation.Addition);
         card.InitializeDailyCard (Rarity.RARE, "Chloe", 3, new List<int> { 10, 20, 30 }, Currency.HEXCOIN);
         return card;
     }
@@ -184,9 +111,9 @@ public class ShopTests
         picker.Confirm ();
         Host.Run (1f);
         Assert.False (Menu ("PurchaseMenu").activeSelf);
-        Assert.Equal (80, Player.GetPlayerGold ());
+        Assert.Equal (80, Data.GetPlayerGold ());
         Assert.Equal (2, CharacterDataManager.Instance.GetCharacterQuantity ("Chloe"));
-        Assert.Equal (2, Player.GetDailyCardsPurchased (Rarity.RARE));
+        Assert.Equal (2, Data.GetDailyCardsPurchased (Rarity.RARE));
         Assert.Equal ("1 left", Label (card, "quantityLabel"));
         Assert.Contains (PlayerAction.OnPurchaseItem, actions);
     }
@@ -200,7 +127,7 @@ public class ShopTests
         Host.Run (1f);
         Assert.True (Prompt.isShown);
         Assert.Equal ("You don't have enough HexCoins.", Prompt.messageLabel.text);
-        Assert.Equal (5, Player.GetPlayerGold ());
+        Assert.Equal (5, Data.GetPlayerGold ());
         Assert.Equal (0, CharacterDataManager.Instance.GetCharacterQuantity ("Chloe"));
         Assert.DoesNotContain (PlayerAction.OnPurchaseItem, actions);
     }
@@ -236,7 +163,7 @@ public class ShopTests
         card.OnIAPPurchaseComplete (new Product ("coins.pile"));
         Host.Run (1f);
         Assert.False (Prompt.isShown);
-        Assert.Equal (0, Player.GetPlayerGold ());
+        Assert.Equal (0, Data.GetPlayerGold ());
         Assert.NotEmpty (PlayFabStandIn.UserData["Mail"]);
 
         card.OnIAPPurchaseFailed (new Product ("coins.pile"), PurchaseFailureReason.UserCancelled);
@@ -256,14 +183,14 @@ public class ShopTests
         card.OnIAPPurchaseComplete (new Product ("coins.pile"));
         Host.Run (1f);
         Assert.Equal ("Your purchase has been delivered to your mailbox.", Prompt.messageLabel.text);
-        Assert.Equal (500, Player.GetPlayerGold ());
+        Assert.Equal (500, Data.GetPlayerGold ());
         Assert.Equal ("", PlayFabStandIn.UserData["Mail"]);
         Assert.Contains (PlayFabStandIn.CloudScriptCalls, c => c.FunctionName == "DisableSpecialOffer");
 
         // An empty mailbox delivers nothing more.
         MailboxManager.Instance.RequestMail ();
         Host.Run (1f);
-        Assert.Equal (500, Player.GetPlayerGold ());
+        Assert.Equal (500, Data.GetPlayerGold ());
         Assert.Contains (PlayerAction.OnMailboxEmpty, actions);
     }
 
@@ -283,13 +210,13 @@ public class ShopTests
         bundle.OnPurchaseSuccess (new Product ("bundle.ziggee"));
         podBank.OnPurchaseSuccess (new Product ("podbank"));
         Host.Run (1f);
-        Assert.Equal (0, Player.GetPlayerGold ());
+        Assert.Equal (0, Data.GetPlayerGold ());
         Assert.Equal (0, ArtifactDataManager.Instance.GetArtifactLevel (4));
 
         PurchaseValidator.Instance.TestAnswer = true;
         bundle.OnPurchaseSuccess (new Product ("bundle.ziggee"));
         Host.Run (1f);
-        Assert.Equal (5000, Player.GetPlayerGold ());
+        Assert.Equal (5000, Data.GetPlayerGold ());
         Assert.Equal (20, CharacterDataManager.Instance.GetCharacterQuantity ("Ziggee"));
         Assert.Equal (1, PlayFabStandIn.Statistics["ZiggeeBundle"]);
 
@@ -463,6 +390,6 @@ public class ShopTests
         Host.Run (1f);
         Assert.False (called);
         Assert.False (Menu ("PurchaseMenu").activeSelf);
-        Assert.Equal (1000, Player.GetPlayerGold ());
+        Assert.Equal (1000, Data.GetPlayerGold ());
     }
 }
