@@ -1,6 +1,5 @@
 // Stand-in for PathologicalGames' PoolManager: a small working replacement with named pools of named prefabs; not its makers' code.
 using System.Collections.Generic;
-using UnityEngine;
 
 namespace PathologicalGames
 {

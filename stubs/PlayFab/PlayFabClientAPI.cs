@@ -11,18 +11,18 @@ namespace PlayFab
     {
         public static bool IsClientLoggedIn () { return PlayFabStandIn.PlayFabId != null; }
 
-        public static void LoginWithCustomID (LoginWithCustomIDRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
+        public static void LoginWithCustomID (LoginWithCustomIDRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback)
         {
             Answer (resultCallback, errorCallback, () => {
                 // The same id for the same custom id, as the server keeps one account a device.
                 uint hash = 2166136261;
                 foreach (char c in request.CustomId ?? "") hash = (hash ^ c) * 16777619;
                 PlayFabStandIn.PlayFabId = hash.ToString ("X8");
-                return new LoginResult { PlayFabId = PlayFabStandIn.PlayFabId };
+                return new LoginResult ();
             });
         }
 
-        public static void UpdateUserData (UpdateUserDataRequest request, Action<UpdateUserDataResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
+        public static void UpdateUserData (UpdateUserDataRequest request, Action<UpdateUserDataResult> resultCallback, Action<PlayFabError> errorCallback)
         {
             Answer (resultCallback, errorCallback, () => {
                 foreach (var pair in request.Data) PlayFabStandIn.UserData[pair.Key] = pair.Value;
@@ -30,27 +30,27 @@ namespace PlayFab
             });
         }
 
-        public static void GetUserData (GetUserDataRequest request, Action<GetUserDataResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
+        public static void GetUserData (GetUserDataRequest request, Action<GetUserDataResult> resultCallback, Action<PlayFabError> errorCallback)
         {
             Answer (resultCallback, errorCallback, () => new GetUserDataResult {
                 Data = Pick (PlayFabStandIn.UserData, request.Keys).ToDictionary (p => p.Key, p => new UserDataRecord { Value = p.Value })
             });
         }
 
-        public static void GetTitleData (GetTitleDataRequest request, Action<GetTitleDataResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
+        public static void GetTitleData (GetTitleDataRequest request, Action<GetTitleDataResult> resultCallback, Action<PlayFabError> errorCallback)
         {
             Answer (resultCallback, errorCallback, () => new GetTitleDataResult {
                 Data = Pick (PlayFabStandIn.TitleData, request.Keys).ToDictionary (p => p.Key, p => p.Value)
             });
         }
 
-        public static void GetTitleNews (GetTitleNewsRequest request, Action<GetTitleNewsResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
+        public static void GetTitleNews (GetTitleNewsRequest request, Action<GetTitleNewsResult> resultCallback, Action<PlayFabError> errorCallback, object customData)
         {
             Answer (resultCallback, errorCallback, () => new GetTitleNewsResult { News = new List<TitleNewsItem> (PlayFabStandIn.TitleNews) });
         }
 
         /// <summary>Recorded in CloudScriptCalls; succeeds with no result.</summary>
-        public static void ExecuteCloudScript (ExecuteCloudScriptRequest request, Action<ExecuteCloudScriptResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
+        public static void ExecuteCloudScript (ExecuteCloudScriptRequest request, Action<ExecuteCloudScriptResult> resultCallback, Action<PlayFabError> errorCallback)
         {
             Answer (resultCallback, errorCallback, () => {
                 PlayFabStandIn.CloudScriptCalls.Add ((request.FunctionName, request.FunctionParameter));
@@ -58,7 +58,7 @@ namespace PlayFab
             });
         }
 
-        public static void UpdatePlayerStatistics (UpdatePlayerStatisticsRequest request, Action<UpdatePlayerStatisticsResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
+        public static void UpdatePlayerStatistics (UpdatePlayerStatisticsRequest request, Action<UpdatePlayerStatisticsResult> resultCallback, Action<PlayFabError> errorCallback)
         {
             Answer (resultCallback, errorCallback, () => {
                 foreach (var update in request.Statistics) PlayFabStandIn.Statistics[update.StatisticName] = update.Value;
@@ -66,14 +66,14 @@ namespace PlayFab
             });
         }
 
-        public static void GetPlayerStatistics (GetPlayerStatisticsRequest request, Action<GetPlayerStatisticsResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
+        public static void GetPlayerStatistics (GetPlayerStatisticsRequest request, Action<GetPlayerStatisticsResult> resultCallback, Action<PlayFabError> errorCallback)
         {
             Answer (resultCallback, errorCallback, () => new GetPlayerStatisticsResult {
                 Statistics = Pick (PlayFabStandIn.Statistics, request.StatisticNames).Select (p => new StatisticValue { StatisticName = p.Key, Value = p.Value }).ToList ()
             });
         }
 
-        public static void GetLeaderboard (GetLeaderboardRequest request, Action<GetLeaderboardResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
+        public static void GetLeaderboard (GetLeaderboardRequest request, Action<GetLeaderboardResult> resultCallback, Action<PlayFabError> errorCallback)
         {
             Answer (resultCallback, errorCallback, () => {
                 List<PlayerLeaderboardEntry> board;
@@ -82,12 +82,12 @@ namespace PlayFab
             });
         }
 
-        public static void LinkGoogleAccount (LinkGoogleAccountRequest request, Action<LinkGoogleAccountResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
+        public static void LinkGoogleAccount (LinkGoogleAccountRequest request, Action<LinkGoogleAccountResult> resultCallback, Action<PlayFabError> errorCallback)
         {
             Answer (resultCallback, errorCallback, () => new LinkGoogleAccountResult ());
         }
 
-        public static void LinkGameCenterAccount (LinkGameCenterAccountRequest request, Action<LinkGameCenterAccountResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
+        public static void LinkGameCenterAccount (LinkGameCenterAccountRequest request, Action<LinkGameCenterAccountResult> resultCallback, Action<PlayFabError> errorCallback)
         {
             Answer (resultCallback, errorCallback, () => new LinkGameCenterAccountResult ());
         }

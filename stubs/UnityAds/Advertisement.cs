@@ -1,6 +1,5 @@
 // Stand-in for Unity Ads (UnityEngine.Advertisements): ready once initialized; a shown video reports Finished unless a test set NextResult; not Unity's code.
 using System;
-using UnityEngine;
 
 namespace UnityEngine.Advertisements
 {

@@ -4,7 +4,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
@@ -23,6 +23,5 @@ namespace UnityEngine
         public static bool isEditor { get { return false; } }
 
         public static void OpenURL(string url) { Console.WriteLine("[Application] OpenURL " + url); }
-        public static void Quit() { Console.WriteLine("[Application] Quit"); }
     }
 }

@@ -14,8 +14,6 @@ namespace UnityEngine.Events
 
         protected void Add(Delegate d) { if (d != null && !calls.Contains(d)) calls.Add(d); }
         protected void Remove(Delegate d) { calls.Remove(d); }
-        public void RemoveAllListeners() { calls.Clear(); }
-        public int GetListenerCount() { return calls.Count; }
 
         // A copy for an instantiated object: listeners on objects inside the copied hierarchy point into the copy.
         internal UnityEventBase CloneFor(Dictionary<Object, Object> map)

@@ -1,7 +1,6 @@
 // Stand-in for the Unity player: the host's frame loop and scene-building helpers (no Unity counterpart); not Unity's code.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 
@@ -30,9 +29,10 @@ namespace UnityEngine
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         }
 
-        /// <summary>One frame: advance time, Start, Update, LateUpdate, then coroutines and invokes that are due.</summary>
-        public static void Step(float seconds = 0.1f)
+        /// <summary>One frame of 0.1 s: advance time, Start, Update, LateUpdate, then coroutines and invokes that are due.</summary>
+        public static void Step()
         {
+            const float seconds = 0.1f;
             Engine.frame++;
             Time.unscaledDeltaTime = seconds;
             Time.deltaTime = seconds * Time.timeScale;
@@ -51,11 +51,11 @@ namespace UnityEngine
             Engine.RunInvokes();
         }
 
-        /// <summary>Steps frames of <paramref name="frame"/> seconds until <paramref name="seconds"/> have passed.</summary>
-        public static void Run(float seconds, float frame = 0.1f)
+        /// <summary>Steps frames until <paramref name="seconds"/> have passed.</summary>
+        public static void Run(float seconds)
         {
-            int n = Math.Max(1, (int)Math.Round(seconds / frame));
-            for (int i = 0; i < n; i++) Step(frame);
+            int n = Math.Max(1, (int)Math.Round(seconds / 0.1f));
+            for (int i = 0; i < n; i++) Step();
         }
 
         /// <summary>The first live, active object of that type in the scene.</summary>

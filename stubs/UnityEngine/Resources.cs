@@ -22,11 +22,7 @@ namespace UnityEngine
 
     public class Sprite : Object { }
 
-    public class Material : Object
-    {
-        public Material() { }
-        public Material(Material source) { name = source.name; }
-    }
+    public class Material : Object { }
 
     public class RuntimeAnimatorController : Object { }
 }

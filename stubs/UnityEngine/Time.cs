@@ -5,12 +5,9 @@ namespace UnityEngine
     {
         internal static double scaled, unscaled;
 
-        public static float time { get { return (float)scaled; } }
         public static float unscaledTime { get { return (float)unscaled; } }
-        public static float realtimeSinceStartup { get { return (float)unscaled; } }
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1f;
-        public static int frameCount { get { return Engine.frame; } }
     }
 }

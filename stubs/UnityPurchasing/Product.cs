@@ -13,9 +13,5 @@ namespace UnityEngine.Purchasing
         public Product (string id) { definition = new ProductDefinition (id); }
     }
 
-    public enum PurchaseFailureReason
-    {
-        PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid,
-        UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown
-    }
+    public enum PurchaseFailureReason { UserCancelled, PaymentDeclined, DuplicateTransaction }
 }
