@@ -1,10 +1,9 @@
 /// <summary>
 /// Whom a CharacterAction goes for: DEFAULT is the other side (the targeted or a random enemy for
-/// a war pod, a war pod for an enemy); SELF is its owner.
+/// a war pod, a war pod for an enemy).
 /// </summary>
 [System.Serializable]
 public enum ActionTarget
 {
-    DEFAULT,
-    SELF
+    DEFAULT
 }

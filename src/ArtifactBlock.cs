@@ -13,7 +13,6 @@ public class ArtifactBlock : MonoBehaviour
     public Text levelLabel;
     public Text infoLabel;
     public GameObject equipState;
-    public GameObject lockState;
 
     [HideInInspector]
     public int artifactIndex;
@@ -30,7 +29,6 @@ public class ArtifactBlock : MonoBehaviour
         infoLabel.text = string.Format(ArtifactInfoDB.Instance.GetRow(stats.artifactInfo).GetStringDataByIndex(GameManager.language), ArtifactDataManager.Instance.GetPowerValue(index));
         levelLabel.text = string.Format("{0} {1}", UIDB.Instance.GetRow(UIDB.rowIds.Level).GetStringDataByIndex(GameManager.language).ToUpper(), level);
         icon.sprite = Resources.Load<Sprite>("Artifacts/" + stats.artifactName);
-        lockState.SetActive(level == 0);
         // The pod bank (4) works whenever it is unlocked; the others only while selected.
         equipState.SetActive(level > 0 && (index == 4 || ArtifactDataManager.Instance.GetSelectedArtifact() == index));
     }

@@ -20,7 +20,7 @@ public class ArtifactDataManager : MonoBehaviour
 
     [Header("Stats")]
     public ArtifactData artifactData = new ArtifactData { stats = {
-        new ArtifactStats { power = new List<float>(), loot0 = new List<Loot>(), loot0Cost = new List<int>(), loot1 = new List<Loot>(), loot1Cost = new List<int>(), hexCoinCost = new List<int>(), medalsCost = new List<int>() },
+        new ArtifactStats(),
         Stats(ArtifactDB.rowIds.PlasmaLens, ArtifactInfoDB.rowIds.PlasmaLensInfo, Loot.PlasmaOrb, new float[] { 5, 10, 15, 20, 25 }),
         Stats(ArtifactDB.rowIds.AegisCoil, ArtifactInfoDB.rowIds.AegisCoilInfo, Loot.ScrapMetal, new float[] { 10, 20, 30, 40, 50 }),
         Stats(ArtifactDB.rowIds.VitalSpore, ArtifactInfoDB.rowIds.VitalSporeInfo, Loot.StickyStuff, new float[] { 4, 8, 12, 16, 20 }),
@@ -38,14 +38,13 @@ public class ArtifactDataManager : MonoBehaviour
     {
         ArtifactStats s = new ArtifactStats { artifactName = name, artifactInfo = info, power = new List<float>(power),
             loot0 = new List<Loot>(), loot0Cost = new List<int>(), loot1 = new List<Loot>(), loot1Cost = new List<int>(),
-            hexCoinCost = new List<int>(), medalsCost = new List<int>(),
-            baseHexCost = 500, hexCostIncrement = 500, baseMedalCost = 1, medalCostIncrement = 1, baseLoot0Cost = 5, loot0CostIncrement = 5 };
+            hexCoinCost = new List<int>(), medalsCost = new List<int>() };
         for (int i = 0; i < power.Length; i++)
         {
-            s.hexCoinCost.Add(s.baseHexCost + i * s.hexCostIncrement);
-            s.medalsCost.Add(s.baseMedalCost + i * s.medalCostIncrement);
+            s.hexCoinCost.Add(500 + i * 500);
+            s.medalsCost.Add(1 + i);
             s.loot0.Add(loot);
-            s.loot0Cost.Add(s.baseLoot0Cost + i * s.loot0CostIncrement);
+            s.loot0Cost.Add(5 + i * 5);
             s.loot1.Add(i < 2 ? Loot.None : Loot.PowerCell);
             s.loot1Cost.Add(i < 2 ? 0 : 5 * (i - 1));
         }
@@ -124,14 +123,12 @@ public class ArtifactDataManager : MonoBehaviour
 
     public void LevelUpAndSaveData(int index)
     {
-        if (IsMaxed(index)) return;
         saveData.levels[index]++;
         SaveData();
     }
 
     public void UnlockAndSaveData(int index)
     {
-        if (saveData.levels[index] > 0) return;
         saveData.levels[index] = 1;
         SaveData();
     }

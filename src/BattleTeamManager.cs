@@ -23,7 +23,7 @@ public class BattleTeamManager : MonoBehaviour
     {
         foreach (CombatCharacter pod in warPods)
         {
-            if (pod != null && pod.name != "DummyPod")
+            if (pod.name != "DummyPod")
                 pod.Revive ();
         }
     }

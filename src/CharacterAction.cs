@@ -28,8 +28,8 @@ public class CharacterAction : MonoBehaviour
     private string poolName = "Attacks";   // the pool this action despawns to
 
     public Character combatData;
-    protected CombatCharacter owner;
-    protected Transform target;
+    private CombatCharacter owner;
+    private Transform target;
     private bool isSureHit;
     private bool countsAction;
     private Vector3 origin;
@@ -42,7 +42,7 @@ public class CharacterAction : MonoBehaviour
         this.isSureHit = isSureHit == true;
         origin = transform.position;
         elapsed = 0f;
-        target = targetOverride == ActionTarget.SELF ? data.transform : PickTarget(overrideTargetIndex ?? 0);
+        target = PickTarget();
 
         if (data.CompareTag("Player"))
         {
@@ -61,16 +61,12 @@ public class CharacterAction : MonoBehaviour
     }
 
     // war pods go for the targeted enemy (a plasma eater draws their splash orbs), the others for a war pod
-    private Transform PickTarget(int index)
+    private Transform PickTarget()
     {
         if (!owner.CompareTag("Player"))
         {
-            List<CombatCharacter> pods = BattleTeamManager.Instance.warPods.FindAll(p => p != null && p.name != "DummyPod");
-            if (pods.Count == 0)
-            {
-                return null;
-            }
-            return (index > 0 && index <= pods.Count ? pods[index - 1] : pods[Random.Range(0, pods.Count)]).transform;
+            List<CombatCharacter> pods = BattleTeamManager.Instance.warPods.FindAll(p => p.name != "DummyPod");
+            return pods[Random.Range(0, pods.Count)].transform;
         }
 
         List<TileCharacter> enemies = SpawnManager.Instance.GetActiveTiles(BlockType.ENEMY);
@@ -84,7 +80,7 @@ public class CharacterAction : MonoBehaviour
             }
         }
 
-        TileCharacter targeted = Targeter.Instance ? Targeter.Instance.target : null;
+        TileCharacter targeted = Targeter.Instance.target;
         if (targeted != null && targeted.gameObject.activeInHierarchy)
         {
             return targeted.transform;
@@ -92,7 +88,7 @@ public class CharacterAction : MonoBehaviour
         return enemies.Count > 0 ? enemies[Random.Range(0, enemies.Count)].transform : null;
     }
 
-    protected virtual void Update()
+    void Update()
     {
         if (target == null)
         {
@@ -120,11 +116,6 @@ public class CharacterAction : MonoBehaviour
     public void ApplyHit(Transform _target, Vector3 hitPoint, string _hitSound)
     {
         CombatCharacter victim = _target.GetComponent<CombatCharacter>();
-        if (victim == null)
-        {
-            return;
-        }
-
         HitData hit = new HitData();
         hit.actionIntent = actionIntent;
         hit.colorType = combatData.colorType;

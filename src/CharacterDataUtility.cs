@@ -32,10 +32,7 @@ public class CharacterDataUtility : MonoBehaviour {
         if (roster.Count == 0) {
             foreach (CharacterNameDB.rowIds id in System.Enum.GetValues (typeof (CharacterNameDB.rowIds))) {
                 if (id == CharacterNameDB.rowIds.Null) continue;
-                roster.Add (new CharacterMetadata {
-                    name = id.ToString (), maxRank = 3, rankRequirements = new List<LootDataList> (),
-                    cardsToUnlock = cardQuantityToUnlock[GetCharacterRarity (id.ToString ())]
-                });
+                roster.Add (new CharacterMetadata { name = id.ToString (), cardsToUnlock = cardQuantityToUnlock[GetCharacterRarity (id.ToString ())] });
             }
         }
     }

@@ -17,13 +17,11 @@ public class CharacterSuperManager : MonoBehaviour
 
     public void SetHack (int podID)
     {
-        if (podID >= 0 && podID < superButtons.Count)
-            superButtons[podID].interactable = false;
+        superButtons[podID].interactable = false;
     }
 
     public void RemoveHack (int podID)
     {
-        if (podID >= 0 && podID < superButtons.Count)
-            superButtons[podID].interactable = true;
+        superButtons[podID].interactable = true;
     }
 }

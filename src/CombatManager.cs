@@ -52,7 +52,7 @@ public class CombatManager : MonoBehaviour
     {
         if (lastActiveWarPod != null)
             return lastActiveWarPod;
-        return BattleTeamManager.Instance.warPods.Find (p => p != null && p.name != "DummyPod");
+        return BattleTeamManager.Instance.warPods.Find (p => p.name != "DummyPod");
     }
 
     public void EndTurn ()
@@ -64,8 +64,12 @@ public class CombatManager : MonoBehaviour
             return;
         }
 
+        // the player's turn ends: the war pods' effects tick
         if (enemyTurn == 0)
+        {
+            BattleTeamManager.Instance.warPods.ForEach (p => p.ProcessStatusEffects ());
             turnOrder = SpawnManager.Instance.GetActiveTiles (BlockType.ENEMY).FindAll (t => t is Enemy).ConvertAll (t => (Enemy)t);
+        }
 
         do { enemyTurn++; } while (enemyTurn <= turnOrder.Count && !turnOrder[enemyTurn - 1].gameObject.activeInHierarchy);
 

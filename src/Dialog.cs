@@ -1,14 +1,9 @@
 /// <summary>
-/// One line of a dialog as read from DialogJSON: who speaks, what is said and how it is shown.
+/// One line of a dialog as read from DialogJSON: who speaks and what is said.
 /// </summary>
 [System.Serializable]
 public class Dialog
 {
     public string speaker;
     public string text;
-    public DialogLayout layout;
-    public DialogInteractionMode interactionMode;
-    public TextEffect textEffect;
-    public BubbleEffect bubbleEffect;
-    public DialogEndAction endAction;
 }

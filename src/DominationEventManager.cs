@@ -28,15 +28,14 @@ public class DominationEventManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Ended when the event is not active, or the server time has reached its end date (or is
-    /// unknown).
+    /// Ended when the event is not active, or the server time has reached its end date.
     /// </summary>
     public void HasEventEnded(Action<bool> result)
     {
         ServerTime.Instance.RequestServerTime(now =>
         {
             DateTime end;
-            result(_state != DominationStatus.Active || now == default(DateTime) || !DateTime.TryParse(eventData.endDate, out end) || end <= now);
+            result(_state != DominationStatus.Active || !DateTime.TryParse(eventData.endDate, out end) || end <= now);
         });
     }
 }

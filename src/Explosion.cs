@@ -2,7 +2,7 @@ using UnityEngine;
 using PathologicalGames;
 
 /// <summary>
-/// A death explosion, scaled by its size, that despawns itself.
+/// A death explosion of its size that despawns itself.
 /// </summary>
 public class Explosion : MonoBehaviour
 {
@@ -13,7 +13,6 @@ public class Explosion : MonoBehaviour
 
     public void SetupExplosion (ExplosionSize size)
     {
-        transform.localScale = Vector3.one * (1 + (int)size);
         anim.Play (size.ToString ());
         Invoke ("Despawn", lifetime);
     }

@@ -47,7 +47,7 @@ public class FortuneWheelManager : MonoBehaviour
         FortuneWheel.OnEndedSpin -= GrantPrize;
     }
 
-    public bool canSpin
+    bool canSpin
     {
         get
         {

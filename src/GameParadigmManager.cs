@@ -8,8 +8,7 @@ public class GameParadigmManager : MonoBehaviour
     private static GameParadigmManager _instance = null;
     public static GameParadigmManager Instance { get { return _instance; } }
 
-    [SerializeField] private Paradigm _paradigm;
-    public Paradigm paradigm { get { return _paradigm; } }
+    [SerializeField] private Paradigm paradigm;
 
     void Awake()
     {
@@ -19,6 +18,6 @@ public class GameParadigmManager : MonoBehaviour
 
     public void SetParadigm(Paradigm newParadigm)
     {
-        _paradigm = newParadigm;
+        paradigm = newParadigm;
     }
 }

@@ -20,8 +20,6 @@ public class GameServicesManager : MonoBehaviour
     /// </summary>
     public void AuthenticateGameService(Action<bool, string> callback)
     {
-        Social.localUser.Authenticate((bool success, string message) => {
-            callback(success, success ? "Signed in as " + Social.localUser.userName : message);
-        });
+        Social.localUser.Authenticate(callback);
     }
 }

@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// What a generic prompt shows: title, message ({0} filled with messageFormat), an icon (a sprite
-/// name, or a sprite), a colour theme and one or two buttons. The callback gets true for the
-/// confirm button, false for cancel.
+/// name, or a sprite) and one or two buttons; the colour theme is art and is not kept. The
+/// callback gets true for the confirm button, false for cancel.
 /// </summary>
 public class GenericPromptData
 {
@@ -13,7 +13,6 @@ public class GenericPromptData
     public string messageFormat;
     public string iconName;
     public Sprite sprite;
-    public PopUpColor color;
     public ButtonOption buttonOption;
     public Action<bool> callback;
 
@@ -23,7 +22,6 @@ public class GenericPromptData
         this.message = message;
         this.messageFormat = format;
         this.iconName = icon;
-        this.color = color;
         this.buttonOption = buttonOption;
         this.callback = callback;
     }

@@ -17,11 +17,9 @@ public class GenericPromptManager : MonoBehaviour
     public GameObject root;
     public Text titleLabel;
     public Text messageLabel;
-    public Image icon;
     public GameObject cancelButton;
+    [SerializeField] private Image icon;
     [SerializeField] private SpriteAtlas iconAtlas;
-    [Tooltip("One colour theme a PopUpColor, in its order")]
-    [SerializeField] private GameObject[] colorThemes = new GameObject[0];
 
     private Action<bool> callback;
 
@@ -46,7 +44,6 @@ public class GenericPromptManager : MonoBehaviour
         if (sprite == null && !string.IsNullOrEmpty (data.iconName)) sprite = iconAtlas.GetSprite (data.iconName);
         icon.sprite = sprite;
         icon.gameObject.SetActive (sprite != null);
-        for (int i = 0; i < colorThemes.Length; i++) colorThemes[i].SetActive (i == (int)data.color);
         cancelButton.SetActive (data.buttonOption == ButtonOption.DOUBLE);
         callback = data.callback;
         root.SetActive (true);

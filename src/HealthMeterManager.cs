@@ -46,7 +46,7 @@ public class HealthMeterManager : MonoBehaviour
         totalHealth = 0;
         foreach (CombatCharacter pod in BattleTeamManager.Instance.warPods)
         {
-            if (pod != null && pod.name != "DummyPod")
+            if (pod.name != "DummyPod")
                 totalHealth += pod.GetMaxHP ();
         }
         currentHealth = totalHealth;

@@ -50,7 +50,7 @@ public class HeroPanelManager : MonoBehaviour
         {
             HeroCard card = teamCardList[i];
             card.SetCardListType(CardListType.Team);
-            if (party[i].StartsWith("EMPTYSLOT") || party[i] == string.Empty)
+            if (party[i].StartsWith("EMPTYSLOT"))
             {
                 // A fresh Character, so SetNull does not rename the hero this card showed.
                 card.characterData = new Character();

@@ -24,8 +24,7 @@ public class HorcruxManager : MonoBehaviour
 
     public void AddHorcrux (HorcruxBlock horcrux)
     {
-        if (!horcruxes.Contains (horcrux))
-            horcruxes.Add (horcrux);
+        horcruxes.Add (horcrux);
     }
 
     public void RemoveHorcrux (HorcruxBlock horcrux)

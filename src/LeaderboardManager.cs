@@ -12,7 +12,6 @@ public class LeaderboardManager : MonoBehaviour
     private static LeaderboardManager _instance = null;
     public static LeaderboardManager Instance { get { return _instance; } }
 
-    [SerializeField] private int maxEntries = 10;
     [SerializeField] private Text leaderboardLabel;
 
     void Awake()
@@ -35,7 +34,7 @@ public class LeaderboardManager : MonoBehaviour
 
         PlayFabClientAPI.GetLeaderboard(request, result => {
             StringBuilder text = new StringBuilder();
-            for (int i = 0; i < result.Leaderboard.Count && i < maxEntries; i++) {
+            for (int i = 0; i < result.Leaderboard.Count; i++) {
                 text.AppendFormat("{0}. {1} {2}\n", i + 1, result.Leaderboard[i].PlayFabId, result.Leaderboard[i].StatValue);
             }
             leaderboardLabel.text = text.ToString();

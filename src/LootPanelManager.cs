@@ -26,7 +26,7 @@ public class LootPanelManager : MonoBehaviour
 
     public void RefreshAllLoot()
     {
-        for (int i = 0; i < lootTypes.Length && i < quantityLabels.Length; i++)
+        for (int i = 0; i < lootTypes.Length; i++)
         {
             quantityLabels[i].text = LootDataManager.Instance.GetLootQuantity(lootTypes[i]).ToString();
         }

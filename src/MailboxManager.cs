@@ -38,7 +38,7 @@ public class MailboxManager : MonoBehaviour
                 mail = JsonUtility.FromJson<MailData>(record.Value);
             }
 
-            if (mail == null || mail.rewards == null || mail.rewards.Count == 0) {
+            if (mail == null || mail.rewards.Count == 0) {
                 PlayerActionTracker.Instance.ReportAction(PlayerAction.OnMailboxEmpty);
                 return;
             }

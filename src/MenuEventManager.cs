@@ -1,17 +1,13 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Shows and hides the scene's menus by their GameObject name. A menu is one of the listed menus
-/// or any object under this manager.
+/// Shows and hides the scene's menus by their GameObject name. A menu is any object under this
+/// manager.
 /// </summary>
 public class MenuEventManager : MonoBehaviour
 {
     private static MenuEventManager _instance = null;
     public static MenuEventManager Instance { get { return _instance; } }
-
-    [Header("Menus")]
-    [SerializeField] private List<GameObject> menus = new List<GameObject> ();
 
     void Awake ()
     {
@@ -21,7 +17,7 @@ public class MenuEventManager : MonoBehaviour
 
     public void ShowMenu (string menuName)
     {
-        GameObject menu = FindMenu (menuName);
+        GameObject menu = FindChild (transform, menuName);
         if (menu == null) {
             Debug.LogWarning ("No menu named " + menuName);
             return;
@@ -36,19 +32,13 @@ public class MenuEventManager : MonoBehaviour
     /// </summary>
     public void HideMenu (string menuName, bool playSound = true)
     {
-        GameObject menu = FindMenu (menuName);
+        GameObject menu = FindChild (transform, menuName);
         if (menu == null) {
             Debug.LogWarning ("No menu named " + menuName);
             return;
         }
         menu.SetActive (false);
         if (playSound) AudioManager.Instance.Play ("event:/UI/MenuClose");
-    }
-
-    GameObject FindMenu (string menuName)
-    {
-        GameObject menu = menus.Find (m => m != null && m.name == menuName);
-        return menu != null ? menu : FindChild (transform, menuName);
     }
 
     static GameObject FindChild (Transform parent, string childName)

@@ -13,7 +13,6 @@ public class MissionEntry : MonoBehaviour, System.IComparable<MissionEntry>
     public Text titleLabel;
     public Text levelLabel;
     public Text statusLabel;
-    public GameObject[] stateRoots = new GameObject[0];
 
     [HideInInspector]
     public MissionState missionState;
@@ -42,10 +41,6 @@ public class MissionEntry : MonoBehaviour, System.IComparable<MissionEntry>
                 statusLabel.text = left > 0 ? TimeTools.ConvertSecondsToStringFormat(left, "{0}:{1}:{2}", "00")
                     : UIDB.Instance.GetRow(UIDB.rowIds.ClaimNow).GetStringDataByIndex(GameManager.language).ToUpper();
             }
-        }
-        for (int i = 0; i < stateRoots.Length; i++)
-        {
-            stateRoots[i].SetActive(i == (int)missionState);
         }
     }
 

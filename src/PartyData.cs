@@ -7,7 +7,6 @@ using System.Collections.Generic;
 [System.Serializable]
 public class PartyData
 {
-    public int transactions;
     public List<string> party0 = new List<string> { "EMPTYSLOT0", "Buddy", "EMPTYSLOT2" };
     public List<ActiveMissionHeroData> heroesInMissionsList = new List<ActiveMissionHeroData>();
     public List<ActiveMissionData> activeMissionsList = new List<ActiveMissionData>();

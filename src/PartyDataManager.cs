@@ -35,7 +35,6 @@ public class PartyDataManager : MonoBehaviour
 
     public void SaveNewParty(PartyData newParty)
     {
-        newParty.transactions++;
         File.WriteAllText(dataPath, JsonUtility.ToJson(newParty));
         activePartyData = newParty;
     }

@@ -12,9 +12,6 @@ public class PlayerActionTracker : MonoBehaviour
     public delegate void PlayerActionEvent (PlayerAction action, params string[] param);
     public static event PlayerActionEvent OnPlayerAction;
 
-    [Header("Debug")]
-    [SerializeField] private bool showDebugs = false;
-
     void Awake ()
     {
         if (_instance == null) _instance = this;
@@ -23,7 +20,6 @@ public class PlayerActionTracker : MonoBehaviour
 
     public void ReportAction (PlayerAction action, params string[] param)
     {
-        if (showDebugs) Debug.Log ("PlayerAction: " + action + " " + string.Join (", ", param));
         if (OnPlayerAction != null) OnPlayerAction (action, param);
     }
 }

@@ -1,5 +1,5 @@
 /// <summary>
-/// The colour theme of a generic prompt; the prompt shows the theme object named after it.
+/// The colour theme of a generic prompt.
 /// </summary>
 public enum PopUpColor
 {

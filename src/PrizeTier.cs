@@ -44,8 +44,7 @@ public class PrizeTier : MonoBehaviour
 
     bool IsClaimed()
     {
-        List<bool> claimedTiers = PlayerDataManager.Instance.GetClaimedPrizeTiers();
-        return claimedTiers != null && index < claimedTiers.Count && claimedTiers[index];
+        return PlayerDataManager.Instance.GetClaimedPrizeTiers()[index];
     }
 
     public void ClaimPrize()
@@ -55,9 +54,7 @@ public class PrizeTier : MonoBehaviour
 
         AudioManager.Instance.Play("event:/UI/Confirm");
 
-        List<bool> claimedTiers = PlayerDataManager.Instance.GetClaimedPrizeTiers() ?? new List<bool>();
-        while (claimedTiers.Count <= index)
-            claimedTiers.Add(false);
+        List<bool> claimedTiers = PlayerDataManager.Instance.GetClaimedPrizeTiers();
         claimedTiers[index] = true;
         PlayerDataManager.Instance.SaveClaimedPrizeTier(claimedTiers);
 

@@ -70,7 +70,7 @@ public class PurchaseMenuManager : MonoBehaviour
 
     public void Confirm()
     {
-        if (!card || quantity > maxQuantity) return;
+        if (!card) return;
 
         int amount = card.consumableCount;
         // Main-shop packs hold the GameSettings amounts.

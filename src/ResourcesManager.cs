@@ -19,20 +19,14 @@ public class ResourcesManager : MonoBehaviour
         if (_instance != this) Destroy (gameObject);
     }
 
-    public GameObject LoadResource (string resourceName)
+    public void LoadResource (string resourceName)
     {
-        GameObject resource = resources.Find (r => r != null && r.name == resourceName);
+        GameObject resource = resources.Find (r => r.name == resourceName);
         if (resource == null) {
-            GameObject prefab = Resources.Load<GameObject> (resourceName);
-            if (prefab == null) {
-                Debug.LogWarning ("No resource named " + resourceName);
-                return null;
-            }
-            resource = Instantiate (prefab, transform);
+            resource = Instantiate (Resources.Load<GameObject> (resourceName), transform);
             resource.name = resourceName;
             resources.Add (resource);
         }
         resource.SetActive (true);
-        return resource;
     }
 }

@@ -58,7 +58,7 @@ public class SpawnManager : MonoBehaviour
     // a tile left the grid; the wave is cleared with its last enemy or barrier
     public void Despawn (GameObject tile, BlockType type)
     {
-        activeTiles.RemoveAll (t => t == null || t.root.gameObject == tile);
+        activeTiles.RemoveAll (t => t.root.gameObject == tile);
 
         if (type != BlockType.BLOCK && !activeTiles.Exists (t => t.blockType != BlockType.BLOCK && t.gameObject.activeInHierarchy))
         {

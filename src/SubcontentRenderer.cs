@@ -84,8 +84,7 @@ public class SubcontentRenderer : MonoBehaviour
         bodyLabel.gameObject.SetActive(hasText);
         if (hasText)
         {
-            // A language the packet has no text for falls back to the first (English) entry.
-            bodyLabel.text = content.bodyText[language < content.bodyText.Count ? language : 0];
+            bodyLabel.text = content.bodyText[language];
             bodyLabel.fontSize = content.fontSize;
             bodyLabel.alignment = content.textAlignment;
         }

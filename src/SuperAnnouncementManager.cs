@@ -18,7 +18,7 @@ public class SuperAnnouncementManager : MonoBehaviour
 
     public void ShowSkillAnnouncement (SuperAttack super)
     {
-        skillLabel.text = super.ToString ().Replace ('_', ' ');
+        skillLabel.text = super.ToString ();
         anim.Play ("Announce");
     }
 }

@@ -18,7 +18,6 @@ public class Targeter : MonoBehaviour
     public void SetTarget (TileCharacter _target)
     {
         target = _target;
-        reticle.position = _target.center.position;
         PlayerActionTracker.Instance.ReportAction (PlayerAction.OnTargetEnemy);
     }
 

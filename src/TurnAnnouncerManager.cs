@@ -18,8 +18,6 @@ public class TurnAnnouncerManager : MonoBehaviour
 
     public void CancelTurnAnnouncement()
     {
-        CancelInvoke();
-        StopAllCoroutines();
         announcement.SetActive(false);
     }
 }

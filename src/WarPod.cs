@@ -14,9 +14,6 @@ public class WarPod : CombatCharacter
     {
         characterData = _warPodData;
         combatData = _warPodData.CloneCharacter ();
-        combatData.level = _level;
-        RemoveAllStatusEffects ();
-        hasInitialized = true;
     }
 
     public override void UpdateHealthRenderer (int damageDelta)

@@ -61,7 +61,7 @@ public class CombatTests : SceneTest
     void Scene(GamePlayType mode, params (SpawnType spawn, int quantity)[] wave)
     {
         var effects = PoolManager.Pools.Create("Effects");
-        foreach (var n in new[] { "ImmuneText", "ResistText", "BurnBonus", "CryoBonus", "ShockBonus", "AcidBonus", "HealEffect" })
+        foreach (var n in new[] { "ImmuneText", "ResistText", "BurnBonus" })
             effects.AddPrefab(Host.Prefab(n));
         Fx<DamageRenderer>(effects, "DamageText");
         Fx<Explosion>(effects, "Explosion");
@@ -69,7 +69,6 @@ public class CombatTests : SceneTest
         Fx<Shield>(effects, "Shield");
         Fx<EnemyHealthBar>(effects, "EnemyHealthBar");
         Fx<CoinRenderer>(effects, "CoinEffect");
-        Fx<Thrusters>(effects, "Thrusters");
 
         var attacks = PoolManager.Pools.Create("Attacks");
         Action<CharacterAction>(attacks, "Shot", ActionIntent.ATTACK, "burnBonus", 10);
@@ -160,7 +159,7 @@ public class CombatTests : SceneTest
     }
 
     [Fact]
-    public void C2_DecayTicksAtTurnEndsAndHackLocksTheSuper()
+    public void C2_DecayAndHackTickAtTheirOwnersTurnEnds()
     {
         Scene(GamePlayType.Random, (SpawnType.Shotty, 1));
         var enemy = Tiles<Enemy>().Single();
@@ -168,15 +167,15 @@ public class CombatTests : SceneTest
         enemy.SetStatusEffect(StatusEffect.DECAY, true);
         var renderer = Live<StatusEffectRenderer>().Single();
         Assert.Equal("DECAY", renderer.GetComponentInChildren<Text>().text);
-        for (int i = 0; i < 3; i++) enemy.ProcessStatusEffects();
+        pods[1].SetStatusEffect(StatusEffect.HACK, true);
+        Assert.False(superButtons[1].interactable);
+
+        // three rounds: the pods' effects tick as the player's turn ends, the enemy's after its shots
+        for (int i = 0; i < 3; i++) { CombatManager.Instance.EndTurn(); Host.Run(2f); }
         // 20% of the hp each tick: 100 -> 80 -> 64 -> 52, then the effect ends
         Assert.Equal(52, enemy.GetHP());
         Assert.False(enemy.HasStatusEffect(StatusEffect.DECAY));
         Assert.False(renderer.gameObject.activeSelf);
-
-        pods[1].SetStatusEffect(StatusEffect.HACK, true);
-        Assert.False(superButtons[1].interactable);
-        for (int i = 0; i < 3; i++) pods[1].ProcessStatusEffects();
         Assert.True(superButtons[1].interactable);
     }
 
@@ -365,13 +364,16 @@ public class CombatTests : SceneTest
     }
 
     [Fact]
-    public void C7_GridMoveBossVortexAndDifficulty()
+    public void C7_GridMoveBossVortexAndLevelStars()
     {
         Scene(GamePlayType.Random, (SpawnType.Shotty, 1));
         var enemy = Tiles<Enemy>().Single();
         enemy.LerpToPosition(new Vector3(4, 0, 0));
         Host.Run(0.3f);
         enemy.LerpToPosition(new Vector3(0, 2, 0));
+        // the new move replaces the old one, so it is still under way after 0.4 s
+        Host.Run(0.4f);
+        Assert.NotEqual(new Vector3(0, 2, 0), enemy.transform.position);
         Host.Run(1f);
         Assert.Equal(new Vector3(0, 2, 0), enemy.transform.position);
 
@@ -382,8 +384,6 @@ public class CombatTests : SceneTest
         Assert.Equal(new Vector2(0, 2), vortex.center);
         Assert.Equal("BossSpawning", boss.anim.currentState);
 
-        var data = level.spawnDatas[0];
-        Assert.Equal(new[] { 1, 2, 3, 3 }, new[] { 0, 1, 2, 7 }.Select(d => data.Level(d)));
         level.levelType = LevelType.Event;
         Assert.Equal(3, level.starsAchieved);
     }

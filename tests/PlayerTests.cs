@@ -372,26 +372,4 @@ public class PlayerTests : SceneTest
             }
         }
     }
-
-    [Fact]
-    public void HeroCardsUnlockAndReset ()
-    {
-        Start ();
-        var heroes = CharacterDataManager.Instance;
-        Assert.True (heroes.IsUnlocked ("Buddy"));
-        heroes.AddHeroCard (CharacterNameDB.rowIds.Sbammuz, 85);
-        heroes.AddHeroCard (CharacterNameDB.rowIds.Chloe, 3);
-        heroes.UnlockHero (CharacterNameDB.rowIds.Sbammuz);
-        Assert.Equal (5, heroes.GetCharacterQuantity ("Sbammuz"));
-        Assert.Equal (1, heroes.GetCharacterLevel ("Sbammuz"));
-        heroes.UnlockCommonRareEntitiesInPossession ();
-        Assert.True (heroes.IsUnlocked ("Chloe"));
-        Assert.Equal (CharacterNameDB.rowIds.Sbammuz - CharacterNameDB.rowIds.Null, heroes.GetRoster ().Count);
-        Assert.Equal (3, heroes.GetCharacter ("Sbammuz").rarity);
-
-        Start ();
-        Assert.True (CharacterDataManager.Instance.IsUnlocked ("Chloe"));
-        CharacterDataManager.Instance.RecreateFromInitial ();
-        Assert.False (CharacterDataManager.Instance.HasCharacter ("Chloe"));
-    }
 }

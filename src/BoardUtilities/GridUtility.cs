@@ -14,7 +14,7 @@ namespace BoardUtilities
         }
 
         // the first cell, row by row, that no live grid object holds
-        public static CellCoordinates FreeCell<T> (List<T> objects, int columns) where T : CombatObject
+        public static CellCoordinates FreeCell (List<TileCharacter> objects, int columns)
         {
             for (int i = 0; ; i++)
             {

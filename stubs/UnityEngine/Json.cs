@@ -32,7 +32,7 @@ namespace UnityEngine
             if (info.Kind != JsonTypeInfoKind.Object) return;
             foreach (var p in info.Properties.Where(p => p.AttributeProvider is PropertyInfo || ((FieldInfo)p.AttributeProvider).IsDefined(typeof(NonSerializedAttribute), false)).ToList())
                 info.Properties.Remove(p);
-            foreach (var p in info.Properties) NeverNull(p, info.Type);
+            foreach (var p in info.Properties) NeverNull(info, p);
             var type = info.Type;
             if (type.IsValueType || type.IsAbstract) return;
             if (type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null)
@@ -41,16 +41,17 @@ namespace UnityEngine
                 info.CreateObject = () => RuntimeHelpers.GetUninitializedObject(type);
         }
 
-        // As Unity: a null string, list, array or data object is written and read as an empty one.
-        static void NeverNull(JsonPropertyInfo p, Type owner)
+        // As Unity: a null or missing string, list, array or data object is written and read as an empty one.
+        static void NeverNull(JsonTypeInfo info, JsonPropertyInfo p)
         {
-            var t = p.PropertyType;
+            var t = p.PropertyType; var owner = info.Type;
             bool list = t.IsGenericType && t.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>);
             if (!(t == typeof(string) || t.IsArray || list || Engine.IsCustomSerializable(t) && !t.IsValueType && t != owner)) return;
             Func<object> empty = () => t == typeof(string) ? "" : t.IsArray ? Array.CreateInstance(t.GetElementType(), 0) : Engine.New(t);
             var get = p.Get; var set = p.Set;
             if (get != null) p.Get = o => get(o) ?? empty();
             if (set != null) p.Set = (o, v) => set(o, v ?? empty());
+            if (get != null && set != null) { var done = info.OnDeserialized; info.OnDeserialized = o => { done?.Invoke(o); if (get(o) == null) set(o, empty()); }; }
         }
 
         public static string ToJson(object obj) { return ToJson(obj, false); }
