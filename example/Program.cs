@@ -84,8 +84,8 @@ static class Program
             Host.Wire (go.AddComponent (t));
             go.SetActive (true);
         }
-        Add<GenericPromptManager> ("GenericPromptManager", p => p.root.SetActive (false));
-        Add<BusyScreen> ("BusyScreen", b => b.transform.Find ("root").gameObject.SetActive (false));
+        Add<GenericPromptManager> ("GenericPromptManager");
+        Add<BusyScreen> ("BusyScreen");
         Add<SpecialEventManager> ("SpecialEventManager");
         Add<StaminaManager> ("StaminaManager");
         Add<PlayFabManager> ("PlayFabManager", p => p.gameObject.AddComponent<MobBossManager> ());
@@ -313,7 +313,7 @@ static class Program
             p.InitializeStats (Stats (100, 20, 5), 1);
         })).ToList ();
         Add<BattleTeamManager> ("BattleTeamManager", b => b.warPods = pods);
-        Add<SpawnManager> ("SpawnManager", s => s.levelData = GameManager.Instance.GetCurrentLevelData ());
+        Add<SpawnManager> ("SpawnManager");
         Add<CombatManager> ("CombatManager");
         Add<EndGameManager> ("EndGame", e => {
             e.stars = Parts (e, "Star", 3, false);
