@@ -166,6 +166,10 @@ public class BulletinManager : MonoBehaviour
 
     private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
+        if(scene.name == "Menu")
+        {
+            PlayerActionTracker.Instance.ReportAction(PlayerAction.OnLoadedMenuScene);
+        }
         if(scene.name == "Menu" || scene.name == "NewsBuilder")
         {
             // Scene loads only fetch automatically once the two hour window has passed; manual

@@ -71,6 +71,7 @@ public class MobBossMenu : MonoBehaviour {
 
         BusyScreen.Instance.Hide();
         MenuEventManager.Instance.ShowMenu("MobBossMenu");
+        RetrieveNewMobTotalScore();
     }
 
     /// <summary>
@@ -143,6 +144,7 @@ public class MobBossMenu : MonoBehaviour {
         MobBossManager.Instance.RequestGlobalLeaderboardData((success, mobTotalScore) => {
 
             if (success) {
+                mobBossScore = mobTotalScore;
                 totalDamageLabel.text = mobTotalScore.ToString("#,#");
                 RefreshPrizeTiers();
             }

@@ -250,7 +250,7 @@ public class NewsTests : SceneTest
         Assert.Equal (25000, total);
         Assert.Equal (25000, mob.mobTotalScore);
 
-        Play (boss);
+        var end = Play (boss);
         PlayerActionTracker.Instance.ReportAction (PlayerAction.OnFinishEndlessMode, "1234");
         Assert.Equal (new[] { "LogTime", "SubmitMobScore" }, PlayFabStandIn.CloudScriptCalls.Select (c => c.FunctionName));
         Assert.Equal (Param (0, "matchID"), Param (1, "matchID"));
@@ -258,6 +258,12 @@ public class NewsTests : SceneTest
         bool? ended = null;
         mob.HasEventEnded (e => ended = e);
         Assert.False (ended);
+
+        // back in the menu, the event is read again
+        BossEvent ("Gorgon", DateTime.Now.AddDays (2), active: false);
+        end.LoadMenu ();
+        Host.Run (1f);
+        Assert.Equal (MobBossEventStatus.Inactive, mob.state);
     }
 
     [Fact]
@@ -297,7 +303,6 @@ public class NewsTests : SceneTest
         var boss = BossEvent ("Gorgon", DateTime.Now.AddDays (1).AddHours (2));
         PlayFabStandIn.Statistics["MobScore"] = 777;
         StartGame ();
-        MobBossManager.Instance.RequestGlobalLeaderboardData ((ok, t) => { });
         var menu = MobBossMenu.Instance;
         menu.RenderMobBossMenu ();
         Assert.True (Menu ("MobBossMenu").activeSelf);
