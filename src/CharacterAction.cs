@@ -60,7 +60,7 @@ public class CharacterAction : MonoBehaviour
         }
     }
 
-    // war pods go for the targeted enemy (a plasma eater draws their splash orbs), the others for a war pod
+    // war pods go for the targeted enemy while it lives (a plasma eater draws their splash orbs), the others for a war pod
     private Transform PickTarget()
     {
         if (!owner.CompareTag("Player"))
@@ -81,7 +81,7 @@ public class CharacterAction : MonoBehaviour
         }
 
         TileCharacter targeted = Targeter.Instance.target;
-        if (targeted != null && targeted.gameObject.activeInHierarchy)
+        if (targeted != null && targeted.gameObject.activeInHierarchy && targeted.GetHP() > 0)
         {
             return targeted.transform;
         }

@@ -67,8 +67,8 @@ public class HeroPanelManager : MonoBehaviour
     }
 
     /// <summary>
-    /// One card a hero of the roster, owned or not, sorted with HeroCard.CompareTo under the
-    /// current sortMode and laid out in that order.
+    /// One card a hero of the roster, owned or not, each hero keeping its card; laid out in the
+    /// order HeroCard.CompareTo gives under the current sortMode.
     /// </summary>
     public void RefreshCollection(RefreshMode mode)
     {
@@ -90,10 +90,11 @@ public class HeroPanelManager : MonoBehaviour
             card.ToggleDisplayBasedOnSort();
             card.CheckBonus();
         }
-        collectionCardList.Sort();
-        for (int i = 0; i < collectionCardList.Count; i++)
+        List<HeroCard> sortedCards = new List<HeroCard>(collectionCardList);
+        sortedCards.Sort();
+        for (int i = 0; i < sortedCards.Count; i++)
         {
-            collectionCardList[i].transform.SetAsLastSibling();
+            sortedCards[i].transform.SetAsLastSibling();
         }
     }
 

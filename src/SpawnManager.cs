@@ -37,6 +37,9 @@ public class SpawnManager : MonoBehaviour
     {
         if (levelData == null)
             levelData = GameManager.Instance.GetCurrentLevelData ();
+        // a campaign stage is played at the level's stars: 0 easy, 1 medium, 2 or more hard
+        if (levelData.levelType == LevelType.MainCampaign)
+            difficulty = levelData.starsAchieved;
         NextWave ();
     }
 

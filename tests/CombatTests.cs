@@ -13,7 +13,7 @@ public class CombatTests : SceneTest
     readonly WarPod[] pods = new WarPod[3];
     readonly List<Button> superButtons = new List<Button>();
     LevelData level;
-    int difficulty;
+    int stars;  // the level's saved stars: its difficulty
     GameObject specialsShifty, specialsEnergy;
 
     public CombatTests() { UnityEngine.Random.InitState(7); }
@@ -118,7 +118,8 @@ public class CombatTests : SceneTest
             pods[i].InitializeStats(Stats(100, 20, 5), 1);
         }
         Build<BattleTeamManager>("BattleTeamManager", b => b.warPods = pods.Cast<CombatCharacter>().ToList());
-        Build<SpawnManager>("SpawnManager", s => { s.levelData = level; Host.Set(s, "difficulty", difficulty); });
+        BuildPlayerData().SaveStars(stars, 0, 0);
+        Build<SpawnManager>("SpawnManager", s => s.levelData = level);
         Build(typeof(CombatManager));
         Host.Step();
     }
@@ -242,7 +243,7 @@ public class CombatTests : SceneTest
     [Fact]
     public void C5_ATileSpawnsAtItsLevelWithABarCountsTurnsAndTakesTaps()
     {
-        difficulty = 1;
+        stars = 1;
         Scene(GamePlayType.Random, (SpawnType.RedBlock, 1));
         var block = Live<Block>().Single();
         Assert.Equal(150, block.GetHP());
@@ -282,6 +283,8 @@ public class CombatTests : SceneTest
         var enemy = Tiles<Enemy>().Single();
         var blocks = Tiles<Block>();
 
+        // a tapped block: its own orb goes for a live enemy
+        Targeter.Instance.SetTarget(blocks[0]);
         blocks[0].TakeHit(Hit(500));
         Assert.Contains(PlayerAction.OnBlockDestroyed, actions);
         Assert.Equal(1, LiveNamed("SplashOrb"));

@@ -139,6 +139,7 @@ public class HeroesTests : SceneTest
 
         // Expedition sorts swap the level view for the skill ratings.
         panel.SetSortMode ((int)SortMode.COMBAT);
+        Assert.Equal ("Boaris", boaris.characterData.name);
         Assert.True (boaris.expeditionStats.activeSelf);
         Assert.False (boaris.levelProgressBar.activeSelf);
         Assert.Equal ("F", boaris.expeditionStatsLabel[0].text);
