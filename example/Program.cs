@@ -131,15 +131,22 @@ static class Program
                 c.transform.position = new Vector3 (300 * i, 0, 0);
             }, h.teamRoot.transform)).ToList ();
             h.assignmentView.SetActive (false);
-            Add<AssignmentCard> ("AssignmentCard", a => a.originalCard = cardPrefab.GetComponent<HeroCard> (), h.assignmentView.transform);
+            var origin = (RectTransform) Panel ("AssignmentOrigin", h.assignmentView.transform, true).transform;
+            Add<AssignmentCard> ("AssignmentCard", a => { a.originalCard = cardPrefab.GetComponent<HeroCard> (); a.origin = origin; }, h.assignmentView.transform);
         });
         Rewards ();
 
         // the menu screens
         Add<DailyRewardsManager> ("DailyRewards", d => Host.Set (d, "dailyRewardCardTemplate", Prefab<DailyRewardCard> ("DailyRewardCard").GetComponent<DailyRewardCard> ()));
-        var wheelMenu = Panel ("FortuneWheel", null);
-        Add<ResourcesManager> ("ResourcesManager", r => Host.Set (r, "resources", new List<GameObject> { wheelMenu }));
-        var wheel = Add<FortuneWheel> ("Wheel", w => w.itemRenderers = Enumerable.Range (0, 8).Select (i => Add<FortuneWheelItemRenderer> ("Item" + i)).ToList (), wheelMenu.transform);
+        var wheelResource = Panel ("FortuneWheel", null);
+        var wheelMenu = Panel ("FortuneWheelMenu", wheelResource.transform);
+        Add<ResourcesManager> ("ResourcesManager", r => Host.Set (r, "resources", new List<GameObject> { wheelResource }));
+        var wheel = Add<FortuneWheel> ("Wheel", w => {
+            w.itemRenderers = Enumerable.Range (0, 8).Select (i => Add<FortuneWheelItemRenderer> ("Item" + i)).ToList ();
+            Host.Set (w, "minSpinForce", 600f);
+            Host.Set (w, "maxSpinForce", 1600f);
+            Host.Set (w, "maxDrag", 1500f);
+        }, wheelMenu.transform);
         Add<FortuneWheelManager> ("FortuneWheelManager", m => { Host.Set (m, "menuRoot", wheelMenu); Host.Set (m, "fortuneWheel", wheel); });
         Add<FortuneWheelButton> ("FortuneWheelButton");
         var starterButton = Add<StarterPackButtonHandler> ("StarterPackButton");
@@ -164,6 +171,8 @@ static class Program
             c.initializeOnStart = true; c.purchaseType = PurchaseType.Coin; c.currency = Currency.CASH; c.purchaseLimit = PurchaseLimit.Infinite;
             c.gameObject.AddComponent<IAPButton> ().productId = "coins.pile";
         });
+        var eventShop = menus.Find ("EventShopMenu");
+        Host.Set (SpecialEventManager.Instance, "eventShopCards", Enumerable.Range (0, 2).Select (i => Add<Purchasable> ("EventShopCard" + i, null, eventShop)).ToList ());
         Add<BundlePurchaser> ("ZiggeeBundle", b => { b.iapButton = b.gameObject.AddComponent<IAPButton> (); b.iapButton.productId = "bundle.ziggee"; });
         var offer = Add<PodBankOfferManager> ("PodBankOffer");
         Add<PodBankPurchaser> ("PodBank", p => { p.iapButton = p.gameObject.AddComponent<IAPButton> (); p.iapButton.productId = "podbank"; p.podBankOfferManager = offer; });
@@ -195,10 +204,6 @@ static class Program
 
         // canvas groups
         Add<CanvasRoot> ("Canvas");
-        Add<CanvasGroupController> ("VictoryBanner", c => {
-            c.showOnEvents = new[] { PlayerAction.OnViewVictoryPage };
-            c.hideOnEvents = new[] { PlayerAction.OnViewMainHub };
-        });
         Add<ScrollHandler> ("HeroScroll", s => Host.Wire (s.scrollSwipeManager = s.gameObject.AddComponent<ScrollSwipeManager> ()));
     }
 
@@ -233,7 +238,8 @@ static class Program
         return c;
     }
 
-    static void Pools ()
+    // the pools of effects, attacks and grid units; gives the war pods' shot
+    static Transform Pools ()
     {
         PoolManager.Reset ();
         var effects = PoolManager.Pools.Create ("Effects");
@@ -248,7 +254,7 @@ static class Program
         effects.AddPrefab (Prefab<Thrusters> ("Thrusters"));
 
         var attacks = PoolManager.Pools.Create ("Attacks");
-        Action<CharacterAction> (attacks, "Shot", ActionIntent.ATTACK);
+        var shot = Action<CharacterAction> (attacks, "Shot", ActionIntent.ATTACK);
         var enemyShot = Action<CharacterAction> (attacks, "EnemyShot", ActionIntent.ATTACK);
         Action<CharacterAction> (attacks, "SplashOrb", ActionIntent.SPLASHDAMAGE);
         Action<CharacterAction> (attacks, "BARRAGE", ActionIntent.SUPERDAMAGE);
@@ -262,6 +268,7 @@ static class Program
         Unit<Block> (tiles, "RedBlock", "Block", BlockType.BLOCK);
         Unit<SpecialBlock> (tiles, "ShiftyBlock", "Block", BlockType.BLOCK, b => Host.Set (b, "specialAction", shifty));
         Unit<SpecialBlock> (tiles, "EnergyBlock", "Block", BlockType.BLOCK, b => Host.Set (b, "specialAction", energy));
+        return shot.transform;
     }
 
     static ChapterData chapter;
@@ -283,9 +290,9 @@ static class Program
 
     static void BuildGame ()
     {
-        Common ("VictoryMenu", "DefeatMenu", "EndlessResultsMenu", "MobBossResultsMenu");
+        var menus = Common ("VictoryMenu", "DefeatMenu", "EndlessResultsMenu", "MobBossResultsMenu");
         Rewards ();
-        Pools ();
+        var shot = Pools ();
         // no level chosen (the Play button): the first campaign level
         if (GameManager.Instance.GetCurrentLevelData () == null) GameManager.Instance.SetLevelData (chapter.levels[0]);
         Add<ChapterManager> ("ChapterManager", c => Host.Set (c, "chapters", new List<ChapterData> { chapter }));
@@ -308,6 +315,8 @@ static class Program
             p.transform.position = new Vector3 (i, -5, 0);
             Host.Set (p, "blockType", BlockType.WARPOD);
             Host.Set (p, "root", p.transform);
+            p.attack = shot;
+            p.attackSpawnPoints = new List<Transform> { Panel ("spawnPoint", p.transform, true).transform };
             p.flasher = p.gameObject.AddComponent<CharacterFlasher> ();
             Host.Wire (p.flasher);
             p.InitializeStats (Stats (100, 20, 5), 1);
@@ -319,6 +328,11 @@ static class Program
             e.stars = Parts (e, "Star", 3, false);
             e.grayStars = Parts (e, "GrayStar", 3);
             e.difficultyLabels = Parts (e, "Difficulty", 3, false);
+        });
+        Add<ScoreDoublerButton> ("ScoreDoubler", null, menus.Find ("MobBossResultsMenu"));
+        Add<CanvasGroupController> ("VictoryBanner", c => {
+            c.showOnEvents = new[] { PlayerAction.OnViewVictoryPage };
+            c.hideOnEvents = new[] { PlayerAction.OnViewDefeatPage };
         });
     }
 
@@ -337,6 +351,11 @@ static class Program
         PlayFabStandIn.TitleData["SpecialEventData"] = JsonUtility.ToJson (new SpecialEventData {
             eventActive = true, minAppVersion = "1.0", eventName = "Winter Frost", eventType = SpecialEventType.LootFarming,
             endDate = DateTime.Now.AddDays (7).ToString ("s", CultureInfo.InvariantCulture), eventLoot = Loot.PlasmaOrb, levelCount = 3 });
+        PlayFabStandIn.TitleData["EventShopData"] = JsonUtility.ToJson (new SpecialEventManager.EventShopData { items = new List<PurchasableData> {
+            new PurchasableData { purchaseType = PurchaseType.Hero, heroName = Google2u.CharacterNameDB.rowIds.Chloe, rarity = Rarity.RARE,
+                purchaseLimit = PurchaseLimit.EventLimited, totalItems = 2, cost = 5, currency = Currency.LOOT, lootCurrency = Loot.PlasmaOrb },
+            new PurchasableData { purchaseType = PurchaseType.Loot, loot = Loot.PlasmaOrb, purchaseLimit = PurchaseLimit.EventLimited,
+                totalItems = 10, cost = 2, currency = Currency.HEXCRYSTAL } } });
         PlayFabStandIn.TitleNews.Add (new TitleNewsItem { Title = "Welcome", Timestamp = DateTime.UtcNow.AddHours (-1),
             Body = JsonUtility.ToJson (new NewsPacket { days = 1, hasTitle = true, titleLabel = new List<string> { "Welcome, Commander!" } }) });
         // the campaign's level assets, where Resources.Load finds them
@@ -362,7 +381,8 @@ static class Program
         string[] name = parts[0].Split ('.');
         string arg = parts.Length > 1 ? parts[1].Trim () : null;
         if (name.Length != 2) { Console.WriteLine ("> " + line + ": write Component.Method [argument]"); return; }
-        var target = UnityEngine.Object.FindObjectsOfType<MonoBehaviour> ().FirstOrDefault (c => c.GetType ().Name == name[0]);
+        var live = UnityEngine.Object.FindObjectsOfType<MonoBehaviour> ();
+        var target = live.FirstOrDefault (c => c.GetType ().Name == name[0]) ?? live.FirstOrDefault (c => c.name == name[0]);
         if (target == null) { Console.WriteLine ("> " + line + ": no live " + name[0] + " in the scene"); return; }
         foreach (var m in target.GetType ().GetMethods (BindingFlags.Public | BindingFlags.Instance).Where (m => m.Name == name[1])) {
             var ps = m.GetParameters ();

@@ -7,7 +7,7 @@ using PlayFab.ClientModels;
 
 /// <summary>
 /// Reads the special event from title data ("SpecialEventData"), sets its state and sets up the
-/// event button on the main menu.
+/// event button on the main menu and the event shop's cards ("EventShopData").
 /// </summary>
 public class SpecialEventManager : MonoBehaviour
 {
@@ -15,6 +15,7 @@ public class SpecialEventManager : MonoBehaviour
     public static SpecialEventManager Instance { get { return _instance; } }
 
     [SerializeField] private SpecialEventButton specialEventButton;
+    [SerializeField] private List<Purchasable> eventShopCards;
 
     [SerializeField] private SpecialEventStatus _state = SpecialEventStatus.Inactive;
     public SpecialEventStatus state { get { return _state; } }
@@ -46,15 +47,22 @@ public class SpecialEventManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Fetches the event, sets the state, refreshes the button, then calls back with whether an
-    /// event is there to show (any state but Inactive).
+    /// Fetches the event and its shop's items, sets the state, refreshes the button and the shop's
+    /// cards (item i on card i), then calls back with whether an event is there to show (any state
+    /// but Inactive).
     /// </summary>
     public void GetAllEventContent(Action<bool> callback)
     {
-        GetTitleDataRequest request = new GetTitleDataRequest { Keys = new List<string> { "SpecialEventData" } };
+        GetTitleDataRequest request = new GetTitleDataRequest { Keys = new List<string> { "SpecialEventData", "EventShopData" } };
 
         PlayFabClientAPI.GetTitleData(request, result => {
             string json;
+            if (result.Data != null && result.Data.TryGetValue("EventShopData", out json) && !string.IsNullOrEmpty(json)) {
+                List<PurchasableData> items = JsonUtility.FromJson<EventShopData>(json).items;
+                for (int i = 0; i < items.Count && i < eventShopCards.Count; i++) {
+                    eventShopCards[i].InitializeFromData(items[i], i);
+                }
+            }
             if (result.Data == null || !result.Data.TryGetValue("SpecialEventData", out json) || string.IsNullOrEmpty(json)) {
                 _state = SpecialEventStatus.Inactive;
             }
@@ -87,5 +95,14 @@ public class SpecialEventManager : MonoBehaviour
     {
         Version min, app;
         return Version.TryParse(minAppVersion, out min) && Version.TryParse(Application.version, out app) && app < min;
+    }
+
+    /// <summary>
+    /// The event shop's items as the title data holds them: JsonUtility reads no top-level array.
+    /// </summary>
+    [Serializable]
+    public class EventShopData
+    {
+        public List<PurchasableData> items = new List<PurchasableData>();
     }
 }

@@ -20,6 +20,7 @@ public class ShopTests : SceneTest
     {
         var menus = Build<MenuEventManager> ("MenuEventManager");
         foreach (var name in new[] { "RewardManager", "PurchaseMenu", "SpecialEventMenu", "EventShopMenu", "LeaderboardMenu" }) Panel (menus, name);
+        var shopCards = Enumerable.Range (0, 2).Select (i => Build<Purchasable> ("EventShopCard" + i, null, Menu ("EventShopMenu").transform)).ToList ();
         Build (typeof (GameSettings), typeof (GameManager), typeof (GameConfig), typeof (PlayerActionTracker));
         Build<GenericPromptManager> ("GenericPromptManager", p => p.root.SetActive (false));
         Build<BusyScreen> ("BusyScreen", b => Part (b, "root").SetActive (false));
@@ -34,7 +35,7 @@ public class ShopTests : SceneTest
         Build (typeof (PurchaseMenuManager), typeof (MailboxManager), typeof (AnalyticsManager), typeof (GameServicesManager),
             typeof (LeaderboardManager), typeof (SpecialEventMenuManager));
         var eventButton = Build<SpecialEventButton> ("SpecialEventButton");
-        Build<SpecialEventManager> ("SpecialEventManager", m => Host.Set (m, "specialEventButton", eventButton));
+        Build<SpecialEventManager> ("SpecialEventManager", m => { Host.Set (m, "specialEventButton", eventButton); Host.Set (m, "eventShopCards", shopCards); });
     }
 
     void Start (int gold = 0)
@@ -133,22 +134,32 @@ public class ShopTests : SceneTest
     }
 
     [Fact]
-    public void LootPaidInLootAndSoldOutCardsSaySo ()
+    public void EventShopCardsComeFromTitleDataAndArePaidInLootUntilSoldOut ()
     {
+        PlayFabStandIn.TitleData["SpecialEventData"] = EventJson (true, "1.0", "2020-01-01T00:00:00", SpecialEventType.LootFarming);
+        PlayFabStandIn.TitleData["EventShopData"] = JsonUtility.ToJson (new SpecialEventManager.EventShopData { items = new List<PurchasableData> {
+            new PurchasableData { purchaseType = PurchaseType.Loot, loot = Loot.PowerCell, purchaseLimit = PurchaseLimit.EventLimited,
+                totalItems = 2, cost = 15, currency = Currency.LOOT, lootCurrency = Loot.PlasmaOrb },
+            new PurchasableData { purchaseType = PurchaseType.Hero, heroName = Google2u.CharacterNameDB.rowIds.Chloe, rarity = Rarity.RARE,
+                purchaseLimit = PurchaseLimit.EventLimited, totalItems = 3, cost = 5, currency = Currency.HEXCRYSTAL } } });
         Start ();
-        LootDataManager.Instance.SaveNewLootData (Loot.Medal, 40);
-        var card = Build<Purchasable> ("LootCard");
-        card.InitializeFromData (new PurchasableData { purchaseType = PurchaseType.Loot, loot = Loot.PowerCell, purchaseLimit = PurchaseLimit.EventLimited,
-            totalItems = 2, cost = 15, currency = Currency.LOOT, lootCurrency = Loot.Medal }, 0);
-        card.TryToBuy ();
+        LootDataManager.Instance.SaveNewLootData (Loot.PlasmaOrb, 40);
+        Host.Find<SpecialEventButton> ().ShowSpecialEventMenu ();
+        Assert.True (Menu ("EventShopMenu").activeSelf);
+        var cards = Menu ("EventShopMenu").GetComponentsInChildren<Purchasable> ();
+        Assert.Equal (new[] { "2 left", "3 left" }, cards.Select (c => Label (c, "quantityLabel")));
+        Assert.Equal (new[] { "15", "5" }, cards.Select (c => Label (c, "costLabel")));
+
+        cards[0].TryToBuy ();
         PurchaseMenuManager.Instance.IncreaseQuantity ();
         PurchaseMenuManager.Instance.Confirm ();
         Host.Run (1f);
-        Assert.Equal (10, LootDataManager.Instance.GetLootQuantity (Loot.Medal));
+        Assert.Equal (10, LootDataManager.Instance.GetLootQuantity (Loot.PlasmaOrb));
         Assert.Equal (2, LootDataManager.Instance.GetLootQuantity (Loot.PowerCell));
-        Assert.Equal ("0 left", Label (card, "quantityLabel"));
+        Assert.Equal (2, Data.GetEventItemsPurchased (0));
+        Assert.Equal ("0 left", Label (cards[0], "quantityLabel"));
 
-        card.TryToBuy ();
+        cards[0].TryToBuy ();
         Assert.False (Menu ("PurchaseMenu").activeSelf);
         Assert.Equal ("This item is sold out.", Prompt.messageLabel.text);
     }
