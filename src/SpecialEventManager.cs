@@ -47,8 +47,9 @@ public class SpecialEventManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Fetches the event and its shop's items, sets the state, refreshes the button and the shop's
-    /// cards (item i on card i), then calls back with whether an event is there to show (any state
+    /// Fetches the event and its shop's items, clears the shop's purchase counts when the event's
+    /// name is a new one, sets the state, refreshes the button and the shop's cards (item i on card
+    /// i), then calls back with whether an event is there to show (any state
     /// but Inactive).
     /// </summary>
     public void GetAllEventContent(Action<bool> callback)
@@ -57,21 +58,26 @@ public class SpecialEventManager : MonoBehaviour
 
         PlayFabClientAPI.GetTitleData(request, result => {
             string json;
-            if (result.Data != null && result.Data.TryGetValue("EventShopData", out json) && !string.IsNullOrEmpty(json)) {
-                List<PurchasableData> items = JsonUtility.FromJson<EventShopData>(json).items;
-                for (int i = 0; i < items.Count && i < eventShopCards.Count; i++) {
-                    eventShopCards[i].InitializeFromData(items[i], i);
-                }
-            }
             if (result.Data == null || !result.Data.TryGetValue("SpecialEventData", out json) || string.IsNullOrEmpty(json)) {
                 _state = SpecialEventStatus.Inactive;
             }
             else {
                 eventData = JsonUtility.FromJson<SpecialEventData>(json);
+                //Switching Events Resets The Event Shop's Purchase Counts
+                if (eventData.eventName != PlayerDataManager.Instance.GetLastEventName()) {
+                    PlayerDataManager.Instance.ResetEventItemsPurchased();
+                    PlayerDataManager.Instance.SaveLastEventName(eventData.eventName);
+                }
                 if (!eventData.eventActive) _state = SpecialEventStatus.Inactive;
                 else if (IsAppOutdated(eventData.minAppVersion)) _state = SpecialEventStatus.Outdated;
                 else if (timeLeft < TimeSpan.Zero) _state = SpecialEventStatus.PostGame;
                 else _state = SpecialEventStatus.Active;
+            }
+            if (result.Data != null && result.Data.TryGetValue("EventShopData", out json) && !string.IsNullOrEmpty(json)) {
+                List<PurchasableData> items = JsonUtility.FromJson<EventShopData>(json).items;
+                for (int i = 0; i < items.Count && i < eventShopCards.Count; i++) {
+                    eventShopCards[i].InitializeFromData(items[i], i);
+                }
             }
             Finish(callback);
         }, error => {

@@ -162,6 +162,14 @@ public class ShopTests : SceneTest
         cards[0].TryToBuy ();
         Assert.False (Menu ("PurchaseMenu").activeSelf);
         Assert.Equal ("This item is sold out.", Prompt.messageLabel.text);
+
+        // The same event keeps the counts; a new one clears them before the cards read their stock.
+        SpecialEventManager.Instance.GetAllEventContent (null);
+        Assert.Equal ("0 left", Label (cards[0], "quantityLabel"));
+        PlayFabStandIn.TitleData["SpecialEventData"] = PlayFabStandIn.TitleData["SpecialEventData"].Replace ("Winter Frost", "Spring Thaw");
+        SpecialEventManager.Instance.GetAllEventContent (null);
+        Assert.Equal ("2 left", Label (cards[0], "quantityLabel"));
+        Assert.Equal ("Spring Thaw", Data.GetLastEventName ());
     }
 
     // S3
