@@ -75,7 +75,7 @@ public class BulletinManager : MonoBehaviour
         Expanded
     }
 
-    private Dictionary<DateTime, NewsPacket> newsPackets = new Dictionary<DateTime, NewsPacket>();
+    private List<KeyValuePair<DateTime, NewsPacket>> newsPackets = new List<KeyValuePair<DateTime, NewsPacket>>();
 
     public List<SubcontentRenderer> pooledSubContents = new List<SubcontentRenderer>();
 
@@ -245,9 +245,9 @@ public class BulletinManager : MonoBehaviour
 
     private void ShowNews(GetTitleNewsResult news)
     {
-        // A fresh dictionary replaces the old one, so packets from an earlier fetch never mix with
+        // A fresh list replaces the old one, so packets from an earlier fetch never mix with
         // this one.
-        newsPackets = new Dictionary<DateTime, NewsPacket>();
+        newsPackets = new List<KeyValuePair<DateTime, NewsPacket>>();
         foreach (var item in news.News)
         {
             var newsPacket = JsonUtility.FromJson<NewsPacket>(item.Body);
@@ -295,9 +295,8 @@ public class BulletinManager : MonoBehaviour
 
             if(showNews)
             {
-                // Keyed by timestamp, so two news items with the same timestamp make Add throw and
-                // stop the rest of the loop.
-                newsPackets.Add(item.Timestamp, newsPacket);
+                // Kept with its timestamp; two news items may share one.
+                newsPackets.Add(new KeyValuePair<DateTime, NewsPacket>(item.Timestamp, newsPacket));
             }
             else
             {
@@ -308,9 +307,9 @@ public class BulletinManager : MonoBehaviour
         if(newsPackets.Count > 0)
         {
             BusyScreen.Instance.Hide();
-            // Shows the first kept packet; paging goes through the dictionary in its enumeration
-            // order, read by index each time.
-            RenderPacket(newsPackets.Values.ElementAt(currentPacketIndex), newsPackets.Keys.ElementAt(currentPacketIndex));
+            // Shows the first kept packet; paging goes through the list in its order, read by
+            // index each time.
+            RenderPacket(newsPackets[currentPacketIndex].Value, newsPackets[currentPacketIndex].Key);
         }
         else
         {
@@ -342,8 +341,8 @@ public class BulletinManager : MonoBehaviour
         }
         else
         {
-            newsPackets = new Dictionary<DateTime, NewsPacket>();
-            newsPackets.Add(DateTime.Now, packet);
+            newsPackets = new List<KeyValuePair<DateTime, NewsPacket>>();
+            newsPackets.Add(new KeyValuePair<DateTime, NewsPacket>(DateTime.Now, packet));
             currentPacketIndex = 0;
         }
         
@@ -377,16 +376,15 @@ public class BulletinManager : MonoBehaviour
             }
             else if (packet.usePlayfabTimestamp)
             {
-                // The end date shown adds only the days, while the publish window also counts the
-                // hours, so the two can differ.
-                var addSpan = new TimeSpan(packet.days, 0, 0, 0);
+                // The end date shown adds the days and hours of the publish window.
+                var addSpan = new TimeSpan(packet.days, packet.hours, 0, 0);
 
                 //Created time stamp based on UTC
                 var startTimestamp = timestamp.Value.ToLocalTime();
                 var endTimestamp = startTimestamp;
                 endTimestamp = endTimestamp.Add(addSpan);
 
-                timeLabel.text = $"{startTimestamp.Day} {(ShortMonths)startTimestamp.Month} - {endTimestamp.Day} {(ShortMonths)endTimestamp.Month} \n {startTimestamp:HH:mm tt} UTC{TimeZone.CurrentTimeZone.DaylightName}";
+                timeLabel.text = $"{startTimestamp.Day} {(ShortMonths)startTimestamp.Month} - {endTimestamp.Day} {(ShortMonths)endTimestamp.Month} \n {startTimestamp:HH:mm tt} UTC{startTimestamp:zzz}";
             }
             else
             {
@@ -619,7 +617,7 @@ public class BulletinManager : MonoBehaviour
         }
         else
         {            
-            RenderPacket(newsPackets.Values.ElementAt(currentPacketIndex), newsPackets.Keys.ElementAt(currentPacketIndex));
+            RenderPacket(newsPackets[currentPacketIndex].Value, newsPackets[currentPacketIndex].Key);
         }
     }
 

@@ -285,8 +285,10 @@ public class DailyRewardsManager : MonoBehaviour
             lastEvent = PlayerDataManager.Instance.GetLastDailyRewardsEvent();
         }
 
-        // The timer recomputes this flag from lastEvent on its next tick.
+        // The timer recomputes this flag from lastEvent on its next tick; the button is locked
+        // until then.
         _isClaimable = false;
+        claimButton.interactable = _isClaimable;
         RenderRewardsMenu();
         PlayerActionTracker.Instance.ReportAction(PlayerAction.OnClaimDailyReward);
 

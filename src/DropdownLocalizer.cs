@@ -28,8 +28,8 @@ public class DropdownLocalizer : MonoBehaviour
 		dropdown.options [9].text = UIDB.Instance.GetRow(UIDB.rowIds.Quantity).GetStringDataByIndex(GameManager.language).ToUpper();
 		dropdown.options [10].text = UIDB.Instance.GetRow(UIDB.rowIds.Rarity).GetStringDataByIndex(GameManager.language).ToUpper();
 
-		// The caption is always reset to the level label, whatever option is currently chosen.
-		dropdown.captionText.text = UIDB.Instance.GetRow(UIDB.rowIds.Level).GetStringDataByIndex(GameManager.language).ToUpper();
+		// The caption shows the chosen option's label.
+		dropdown.captionText.text = dropdown.options [dropdown.value].text;
 	}
 
 }

@@ -640,6 +640,7 @@ public class EndGameManager : MonoBehaviour
         }
         else
         {
+            scoreLoader.SetActive(false);
             highScoreLabel.text = "NO NETWORK";
         }
 	} //end of ShowEndlessResults()
@@ -698,9 +699,8 @@ public class EndGameManager : MonoBehaviour
 
                 if(success == true)
                 {
-                    // The "#,#" format adds group separators, so 12345 shows as 12,345. A score of
-                    // 0 gives an empty string.
-                    mobBossTotalScoreLabel.text = score.ToString("#,#");
+                    // The "#,0" format adds group separators, so 12345 shows as 12,345 and 0 as 0.
+                    mobBossTotalScoreLabel.text = score.ToString("#,0");
                     mobBossTotalScore = score;
                 }
                 else

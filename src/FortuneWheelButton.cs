@@ -45,11 +45,9 @@ public class FortuneWheelButton : MonoBehaviour
     {
         button.onClick.RemoveListener(OnButtonClick);
 
-        if (SeasonalEventManager.Instance)
-            SeasonalEventManager.OnEnableEvent -= InitializeFortuneWheelSetup;
-
-        if (SeasonalEventManager.Instance)
-            SeasonalEventManager.OnDisableEvent -= DisableFortuneWheel;
+        // Removed even when the event manager went first, so a destroyed button is not called.
+        SeasonalEventManager.OnEnableEvent -= InitializeFortuneWheelSetup;
+        SeasonalEventManager.OnDisableEvent -= DisableFortuneWheel;
 
         FortuneWheel.OnEndedSpin -= RefreshLabel;
     }
@@ -90,7 +88,8 @@ public class FortuneWheelButton : MonoBehaviour
         if (SeasonalEventManager.Instance.eventData.eventMode == EventMode.FortuneWheel)
         {
             ResourcesManager.Instance.LoadResource("FortuneWheel");
-            // Added again each time the event starts, but removed only once in OnDisable.
+            // Removed first, so a repeated start leaves one handler for OnDisable to remove.
+            FortuneWheel.OnEndedSpin -= RefreshLabel;
             FortuneWheel.OnEndedSpin += RefreshLabel;
 
             RefreshLabel(0);

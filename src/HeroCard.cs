@@ -778,10 +778,10 @@ public class HeroCard : MonoBehaviour , System.IComparable<HeroCard> {
 			return;
 		}
 		
-		// When unowned, a tap tries to unlock only while a dialog shows. Otherwise, in the
+		// When unowned, a tap tries to unlock while no dialog shows. Otherwise, in the
 		// Menu scene it toggles the options panel through the shared player action so other cards
 		// close theirs. In other scenes it opens stats directly.
-		if(!owned && DialogMenu.Instance.dialogState == DialogState.Active){
+		if(!owned && DialogMenu.Instance.dialogState == DialogState.Inactive){
 
 			TryUnlock();
 		}else{

@@ -132,15 +132,14 @@ public class MobBossManager : MonoBehaviour {
                         }
                         else {
                             _state = MobBossEventStatus.Active;
-                            // HasEventEnded answers asynchronously. EnableEvent fires with state
-                            // Active, and the state can switch to PostGame only after listeners
-                            // have already reacted.
+                            // HasEventEnded answers asynchronously. EnableEvent fires once its
+                            // answer has set the state, so listeners hear PostGame for an ended event.
                             HasEventEnded((ended) => {
                                 if (ended) {
                                     _state = MobBossEventStatus.PostGame;
                                 }
+                                EnableEvent();
                             });
-                            EnableEvent();
                         }
                     }
                     else {

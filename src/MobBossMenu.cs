@@ -105,8 +105,8 @@ public class MobBossMenu : MonoBehaviour {
         yield return null;
 
         // Scrolls to the first tier with a visible claim button, or to the last tier if none has
-        // one. The offset uses index minus one to leave the previous tier in view. For example,
-        // tier 3 with 200-wide tiers gives x = -400.
+        // one. The offset uses index minus one to leave the previous tier in view, and stays at the
+        // start for the first tier. For example, tier 3 with 200-wide tiers gives x = -400.
         int latestUnlock = prizeTiers.Count - 1;
 
         for (int i = 0; i < prizeTiers.Count; i++) {
@@ -117,7 +117,7 @@ public class MobBossMenu : MonoBehaviour {
         }
 
         Vector3 newPos = contentRoot.position;
-        newPos.x = -Mathf.Abs(prizeTemplate.GetComponent<RectTransform>().rect.width) * (latestUnlock - 1);
+        newPos.x = -Mathf.Abs(prizeTemplate.GetComponent<RectTransform>().rect.width) * Mathf.Max(latestUnlock - 1, 0);
         contentRoot.position = newPos;
     }
 
@@ -145,7 +145,7 @@ public class MobBossMenu : MonoBehaviour {
 
             if (success) {
                 mobBossScore = mobTotalScore;
-                totalDamageLabel.text = mobTotalScore.ToString("#,#");
+                totalDamageLabel.text = mobTotalScore.ToString("#,0");
                 RefreshPrizeTiers();
             }
             else {
@@ -203,12 +203,10 @@ public class MobBossMenu : MonoBehaviour {
             StatisticNames = new List<string>() { "MobScore" }
         };
         PlayFabClientAPI.GetPlayerStatistics(request, obj => {
+            BusyScreen.Instance.Hide();
+            // The prompt appears only if the player already has a MobScore statistic.
             foreach (var eachEventStat in obj.Statistics) {
-                // The prompt appears only if the player already has a MobScore statistic.
-                // Otherwise the busy screen stays shown.
                 if (eachEventStat.StatisticName == "MobScore") {
-
-                    BusyScreen.Instance.Hide();
 
                     GenericPromptData data = new GenericPromptData(
                         string.Empty,

@@ -136,11 +136,11 @@ public class RewardManager : CanvasRoot
             new Reward(RewardType.COIN, 100),
             new Reward(RewardType.CRYSTAL, 10),
             new Reward(Loot.StickyStuff, 10, false),
-            new Reward(Google2u.CharacterNameDB.rowIds.Chloe, 2, CharacterDataManager.Instance.HasCharacter("Chloe")),
-            new Reward(Google2u.CharacterNameDB.rowIds.Sparky, 2, CharacterDataManager.Instance.HasCharacter("Sparky")),
-            new Reward(Google2u.CharacterNameDB.rowIds.Boaris, 2, CharacterDataManager.Instance.HasCharacter("Boaris")),
-            new Reward(Google2u.CharacterNameDB.rowIds.Bubbles, 2, CharacterDataManager.Instance.HasCharacter("Bubbles")),
-            new Reward(Google2u.CharacterNameDB.rowIds.Cluck, 2, CharacterDataManager.Instance.HasCharacter("Cluck")),
+            new Reward(Google2u.CharacterNameDB.rowIds.Chloe, 2, !CharacterDataManager.Instance.HasCharacter("Chloe")),
+            new Reward(Google2u.CharacterNameDB.rowIds.Sparky, 2, !CharacterDataManager.Instance.HasCharacter("Sparky")),
+            new Reward(Google2u.CharacterNameDB.rowIds.Boaris, 2, !CharacterDataManager.Instance.HasCharacter("Boaris")),
+            new Reward(Google2u.CharacterNameDB.rowIds.Bubbles, 2, !CharacterDataManager.Instance.HasCharacter("Bubbles")),
+            new Reward(Google2u.CharacterNameDB.rowIds.Cluck, 2, !CharacterDataManager.Instance.HasCharacter("Cluck")),
         };
 
         InitializeAndSaveRewards(randomRewards, Rarity.EPIC);

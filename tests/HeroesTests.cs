@@ -192,7 +192,7 @@ public class HeroesTests : SceneTest
         panel.ShowMainView ();
 
         var sparky = CardOf ("Sparky");
-        sparky.TryUnlock ();
+        sparky.Interact ();
         Assert.Equal ("LOCKED|Collect more cards of Sparky\nto unlock this hero.".Replace ("\n", Environment.NewLine), Said ());
         Give (CharacterNameDB.rowIds.Sparky, 6, false);
         panel.RefreshCollection (RefreshMode.ALL);

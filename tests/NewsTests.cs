@@ -165,6 +165,9 @@ public class NewsTests : SceneTest
             return p;
         }));
         PlayFabStandIn.TitleNews.Add (News ("Mob Boss", 2));
+        var sameTime = News ("Same time", 0);
+        sameTime.Timestamp = PlayFabStandIn.TitleNews[1].Timestamp;
+        PlayFabStandIn.TitleNews.Add (sameTime);
 
         SceneManager.LoadScene ("Menu");   // back from a battle
         var b = BulletinManager.Instance;
@@ -194,6 +197,8 @@ public class NewsTests : SceneTest
         Assert.Equal ("Mob Boss", b.titleLabel.text);
         Assert.False (b.infoButton.transform.parent.gameObject.activeSelf);
         Assert.False (sub.gameObject.activeSelf);
+        b.okButton.onClick.Invoke ();
+        Assert.Equal ("Same time", b.titleLabel.text);
         b.okButton.onClick.Invoke ();
         Assert.False (Menu ("BulletinMenu").activeSelf);
 
@@ -275,6 +280,8 @@ public class NewsTests : SceneTest
         Assert.Equal (MobBossEventStatus.Outdated, mob.state);
         MobBossMenu.Instance.RenderMobBossMenu ();
         Assert.False (MobBossMenu.Instance.playButton.interactable);
+        MobBossMenu.Instance.damageInfoButton.onClick.Invoke ();   // no score yet
+        Assert.False (BusyScreen.Instance.isShown);
 
         Application.version = "1.2.5";
         BossEvent ("Gorgon", DateTime.Now.AddMinutes (-1));

@@ -58,6 +58,7 @@ public class RewardsTests : SceneTest
         int gold = data.GetPlayerGold ();
 
         calendar.ClaimRewards ();
+        Assert.False (Part (calendar, "claimButton").GetComponent<Button> ().interactable);
         Host.Run (1.5f);
         Assert.Equal (gold + 500, data.GetPlayerGold ());
         Assert.Equal (1, data.GetDailyRewardsClaimed ());
@@ -152,6 +153,21 @@ public class RewardsTests : SceneTest
         UnbiasedTime.Offset = TimeSpan.FromHours (8);
         manager.ShowFortuneWheelMenu ();
         Assert.True (spin.interactable);
+
+        // the event ends and starts again, then the button is hidden while the wheel spins again:
+        // the hidden button hears no spin
+        var season = SeasonalEventManager.Instance;
+        season.eventData.endDate = "2000-01-02";
+        Host.Run (60f);
+        season.eventData.endDate = "2100-01-01";
+        Host.Run (60f);
+        Assert.True (Part (button, "root").activeSelf);
+        button.gameObject.SetActive (false);
+        var log = new StringWriter ();
+        var stdout = Console.Out;
+        Console.SetOut (log);
+        try { wheel.SpinWheel (); Host.Run (10f); } finally { Console.SetOut (stdout); }
+        Assert.DoesNotContain ("FortuneWheelButton' is inactive", log.ToString ());
     }
 
     [Fact]

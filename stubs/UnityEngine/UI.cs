@@ -51,6 +51,7 @@ namespace UnityEngine.UI
         [SerializeField] Text _caption;
 
         public List<OptionData> options = new List<OptionData>();
+        public int value;
 
         /// <summary>The label showing the chosen option (a child "Label" made when first asked for).</summary>
         public Text captionText
