@@ -102,9 +102,9 @@ public class ArtifactInspector : MonoBehaviour
         {
             // The power list is read at the current level as the next level's value. Example:
             // current power 10 and power[level] 14 give a delta of 4.
-            float maxValue = ArtifactDataManager.Instance.artifactData.stats[artifactBlock.artifactIndex].power[artifactBlock.level];
+            float nextLevelValue = ArtifactDataManager.Instance.artifactData.stats[artifactBlock.artifactIndex].power[artifactBlock.level];
             float currentValue = ArtifactDataManager.Instance.GetPowerValue(artifactBlock.artifactIndex);
-            float delta = maxValue - currentValue;
+            float delta = nextLevelValue - currentValue;
 
             levelUpDeltaRenderer.Initialize(delta);
             levelUpDeltaRenderer.gameObject.SetActive(true);

@@ -101,10 +101,10 @@ public class BulletinManager : MonoBehaviour
                 }
                 else
                 {
-                    var elapsed = TimeTools.ConvertStringToDateTime(PlayerPrefs.GetString(lastFetchKey));
+                    var lastFetch = TimeTools.ConvertStringToDateTime(PlayerPrefs.GetString(lastFetchKey));
                     // With a two hour frequency, a fetch saved at 10:00 allows the next one from
                     // 12:00 local time on; local time is used both for saving and for comparing.
-                    if((DateTime.Now - elapsed).TotalHours >= fetchFrequencyHours)
+                    if((DateTime.Now - lastFetch).TotalHours >= fetchFrequencyHours)
                     {
                         canFetch = true;
                     }

@@ -506,7 +506,7 @@ public class CombatCharacter : CombatObject
     /// </summary>
     public int CalculateShieldBlock(int _netOutput)
     {
-        int remainShield = _netOutput;
+        int incomingDamage = _netOutput;
 
         _netOutput += combatData.shieldPower;
 
@@ -515,7 +515,7 @@ public class CombatCharacter : CombatObject
             _netOutput = 0;
         }
 
-        combatData.shieldPower += remainShield;
+        combatData.shieldPower += incomingDamage;
         shield.UpdateShield(combatData.shieldPower);
 
         // remove shield effect from statuses when shield is fully used

@@ -423,7 +423,7 @@ public class EndGameManager : MonoBehaviour
 					"HexCrystal",
                     PopUpColor.RED,
 					ButtonOption.SINGLE,
-					delegate(bool _PromptCallback) { ShowDefeatPage(); }));
+					delegate(bool _result) { ShowDefeatPage(); }));
 			}
 		}
 		//no

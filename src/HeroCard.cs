@@ -623,20 +623,20 @@ public class HeroCard : MonoBehaviour , System.IComparable<HeroCard> {
 	/// </summary>
 	public void ToggleDisplayBasedOnSort(){
 
-		bool expedition = true;
+		bool showLevelView = true;
 
 		if(HeroPanelManager.Instance.sortMode == SortMode.COMBAT 
 		|| HeroPanelManager.Instance.sortMode == SortMode.INTEL 
 		|| HeroPanelManager.Instance.sortMode == SortMode.SUPPORT 
 		|| HeroPanelManager.Instance.sortMode == SortMode.MEDIC){
 
-			expedition = false;
+			showLevelView = false;
 		}
 
-		expeditionStats.SetActive(!expedition);
-		levelUpArrowPanel.SetActive(expedition);
-		levelLabel.gameObject.SetActive(expedition);
-		levelProgressBar.SetActive(expedition);
+		expeditionStats.SetActive(!showLevelView);
+		levelUpArrowPanel.SetActive(showLevelView);
+		levelLabel.gameObject.SetActive(showLevelView);
+		levelProgressBar.SetActive(showLevelView);
 		
 		SetDim();
 	}
