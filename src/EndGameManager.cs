@@ -570,7 +570,7 @@ public class EndGameManager : MonoBehaviour
 		//stamina display
 		eventStaminaRequirementLabel.text = string.Format("x{0}", SpawnManager.Instance.levelData.staminaCost);
 		// The stamina cost row is hidden when the cost is 0.
-		eventStaminaRoot.SetActive(SpawnManager.Instance.levelData.staminaCost > 0 ? true : false);
+		eventStaminaRoot.SetActive(SpawnManager.Instance.levelData.staminaCost > 0);
 
 		//pause time
 		Time.timeScale = 0;
@@ -663,7 +663,7 @@ public class EndGameManager : MonoBehaviour
 			DialogMenu.Instance.CancelDialog();
 
         mobBossStaminaRequirementLabel.text = string.Format("x{0}", SpawnManager.Instance.levelData.staminaCost);
-        mobBossStaminaRoot.SetActive(SpawnManager.Instance.levelData.staminaCost > 0 ? true : false);
+        mobBossStaminaRoot.SetActive(SpawnManager.Instance.levelData.staminaCost > 0);
 
 		//pause time
 		Time.timeScale = 0;

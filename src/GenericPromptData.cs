@@ -27,7 +27,7 @@ public class GenericPromptData
     }
 
     public GenericPromptData (string title, string message, string format = null, PopUpColor icon = PopUpColor.TEAL, Sprite sprite = null, ButtonOption buttonOption = ButtonOption.SINGLE, Action<bool> callback = null)
-        : this (title, message, format, (string)null, icon, buttonOption, callback)
+        : this (title, message, format, null, icon, buttonOption, callback)
     {
         this.sprite = sprite;
     }

@@ -125,8 +125,7 @@ public class MobBossManager : MonoBehaviour {
 
                         // An outdated app still raises OnEnableEvent, but with state Outdated, so
                         // listeners can show a warning instead of the event.
-                        bool isAppOutDatedVal = isAppOutDated(eventData.minAppVersion);
-                        if (isAppOutDatedVal){
+                        if (isAppOutDated(eventData.minAppVersion)){
                             _state = MobBossEventStatus.Outdated;
                             EnableEvent();
                         }

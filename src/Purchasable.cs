@@ -484,8 +484,7 @@ public class Purchasable : ButtonBehaviour {
         // shows 2 left.
         if (purchaseLimit != PurchaseLimit.Infinite && purchaseLimit != PurchaseLimit.Promo) {
             // format the color for count
-            string _formattedLabel = string.Format(Google2u.UIDB.Instance.GetRow(Google2u.UIDB.rowIds.ItemsLeft).GetStringDataByIndex(GameManager.language), totalItems - itemsPurchased);
-            quantityLabel.text = _formattedLabel;
+            quantityLabel.text = string.Format(Google2u.UIDB.Instance.GetRow(Google2u.UIDB.rowIds.ItemsLeft).GetStringDataByIndex(GameManager.language), totalItems - itemsPurchased);
             // Do we have items left for sale?
             if (latestItemCost == 0 && costLabel) {
                 costLabel.text = "-";
@@ -901,6 +900,6 @@ public class Purchasable : ButtonBehaviour {
         levelBarLabel.text = string.Format("{0}/{1}", _cards, _cost);
         // The fill is capped at 1. With 7 cards against a cost of 5, the label reads "7/5" and the
         // bar is full.
-        levelBarFill.fillAmount = Mathf.Clamp01((float)_cards / _cost);
+        levelBarFill.fillAmount = Mathf.Clamp01(_cards / _cost);
     }
 }

@@ -107,7 +107,7 @@ public class RewardManager : CanvasRoot
         {
             for (int i = 0; i < 8; i++)
             {
-                GameObject newRewardCard = Instantiate(rewardCardPrefab, cardRoot) as GameObject;
+                GameObject newRewardCard = Instantiate(rewardCardPrefab, cardRoot);
                 rewardCards.Add(newRewardCard.GetComponent<RewardCard>());
                 newRewardCard.SetActive(false);
             }
@@ -187,7 +187,6 @@ public class RewardManager : CanvasRoot
             //0 Means we dont have in this pool 
             if (rewardQuantity[i] == 0)
                 continue;
-            int _totalReward = rewardQuantity[i];
             //pooling the quantity for one specific rarity e,g Legendary use to pick specific hero. So this eg "6" can spilt into hero quantity "2,2,2"
             int currentSplitQuantity=0;
 

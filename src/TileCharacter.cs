@@ -96,8 +96,7 @@ public class TileCharacter : CombatCharacter
 
     private void SetupHealthBar()
     {
-        Transform startEnemyHealthBar = PoolManager.Pools["Effects"].Spawn("EnemyHealthBar");
-        enemyHealthBar = startEnemyHealthBar.GetComponent<EnemyHealthBar>();
+        enemyHealthBar = PoolManager.Pools["Effects"].Spawn("EnemyHealthBar").GetComponent<EnemyHealthBar>();
         enemyHealthBar.SetupEnemyHealthBar(center, healthBarOffset, healthBarWidth, characterData.hp);
     }
 
