@@ -83,7 +83,7 @@ public class Character
     public string GetEntityTitle ()
     {
         UIDB.rowIds[] titles = { UIDB.rowIds.Common, UIDB.rowIds.Rare, UIDB.rowIds.Epic, UIDB.rowIds.Legendary };
-        return UIDB.Instance.GetRow (titles[Mathf.Clamp (rarity, 0, 3)]).GetStringDataByIndex (GameManager.language);
+        return UIDB.Instance.GetRow (titles[Mathf.Clamp (rarity, 0, (int) Rarity.LEGENDARY)]).GetStringDataByIndex (GameManager.language);
     }
 
     public string GetEntityRace ()

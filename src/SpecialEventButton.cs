@@ -57,7 +57,7 @@ public class SpecialEventButton : ButtonBehaviour
             case SpecialEventStatus.Active:
                 // Only English shows the event's own name, upper-cased, so "Test Event" becomes
                 // "TEST EVENT". Other languages show a generic localized label instead.
-                if (GameManager.language == 0)
+                if (GameManager.language == (int)Language.English)
                 {
                     // In English only
                     eventName.text = SpecialEventManager.Instance.eventData.eventName.ToUpper();
@@ -98,7 +98,7 @@ public class SpecialEventButton : ButtonBehaviour
         }
 
         // Only English show header for new event
-        if (GameManager.language == 0)
+        if (GameManager.language == (int)Language.English)
         {
             // The header depends only on language, so it also shows for ended and outdated events.
             specialEventHeaderLabel.SetActive(true);

@@ -94,16 +94,16 @@ public class StarterPackCard : MonoBehaviour
                 // logs an error and falls back to Common.
                 switch (CharacterDataUtility.Instance.GetCharacterRarity(r.heroName.ToString()))
                 {
-                    case 0:
+                    case (int)Rarity.COMMON:
                         rarityTranslation = UIDB.rowIds.Common;
                         break;
-                    case 1:
+                    case (int)Rarity.RARE:
                         rarityTranslation = UIDB.rowIds.Rare;
                         break;
-                    case 2:
+                    case (int)Rarity.EPIC:
                         rarityTranslation = UIDB.rowIds.Epic;
                         break;
-                    case 3:
+                    case (int)Rarity.LEGENDARY:
                         rarityTranslation = UIDB.rowIds.Legendary;
                         break;
                     default:
